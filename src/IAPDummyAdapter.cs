@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class IAPDummyAdapter : MonoBehaviour, IStoresMethod 
+{
+	public bool p_IsConnected 
+	{ 
+		get{return false;}
+	}
+	
+	public void RestorePurchases() 
+	{
+		IAPManager.DebugLog("IAPDummyAdapter Dummy Restore purchase");
+	}
+	
+	public void ConnectToStore() 
+	{
+		IAPManager.DebugLog("IAPDummyAdapter Dummy Connect");
+	}
+}

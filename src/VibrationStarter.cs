@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class VibrationStarter : MonoBehaviour {
+
+	[SerializeField] int vibrationID;
+	IsReadyAble vibrationProvider;
+	bool startedVibrations = false;
+
+}
