@@ -1,0 +1,4 @@
+public enum UpgradeEnum
+{
+    Magnet, Multiplier, Battery, Coins
+}
