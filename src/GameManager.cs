@@ -191,7 +191,7 @@ public class GameManager : MonoBehaviour
 
     public static int SelectedWorldID
     {
-        get { return PlayerPrefs.GetInt("SelectedWorld", 0); }
+        get { return PlayerPrefs.GetInt("SelectedWorld", 1); }
         set { PlayerPrefs.SetInt("SelectedWorld", value); }
     }
 
@@ -590,8 +590,8 @@ public class GameManager : MonoBehaviour
                 kdname = "native";
             }else if (PlayerPrefs.GetString("PHONE")=="VIVO") {
                 kdname = "interstitial";
-                AndroidJavaClass aj = new AndroidJavaClass("com.valteria.cskzj.vivo.a");
-                int kaiguan = aj.CallStatic<int>("b");
+                AndroidJavaClass ajVivo = new AndroidJavaClass("com.valteria.cskzj.vivo.a");
+                int kaiguan = ajVivo.CallStatic<int>("b");
                 if (kaiguan==0) {
                     AndroidJavaClass ajv = new AndroidJavaClass("edu.vivo.Comm");
                     ajv.CallStatic("showIcon",16,1100,350);

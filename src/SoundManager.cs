@@ -228,7 +228,7 @@ public class SoundManager : MonoBehaviour
 			// sync with the track.
 			phase = startPhase;
 			if (GameManager.CurrentState == GameManager.GameState.Dead ||
-			    GameManager.CurrentState == GameManager.GameState.Start)
+			    GameManager.CurrentState == GameManager.GameState.Init)
 			    {
 			    	timeFromStart = 0;
 		    	}

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public static class Time
+	public static partial class Time
 	{
 		private static float s_Time, s_FrameTime, s_DeltaTime, s_FrameDeltaTime;
 
@@ -52,7 +52,7 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Debug
+	public static partial class Debug
 	{
 		internal static TextWriter s_Out = Console.Out;
 		public static bool isDebugBuild { get { return false; } }
@@ -88,7 +88,7 @@ namespace UnityEngine
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-	public static class Application
+	public static partial class Application
 	{
 		internal static string s_DataPath = Path.Combine(Path.GetTempPath(), "unity-standin");
 		internal static RuntimePlatform s_Platform = RuntimePlatform.Android;
@@ -109,7 +109,7 @@ namespace UnityEngine
 		public static void Quit() { UnityHost.Quit(); }
 	}
 
-	public struct Resolution
+	public partial struct Resolution
 	{
 		public int width;
 		public int height;
@@ -118,7 +118,7 @@ namespace UnityEngine
 
 	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
-	public static class Screen
+	public static partial class Screen
 	{
 		internal static int s_Width = 1920, s_Height = 1080;
 		public static int width { get { return s_Width; } }
@@ -129,38 +129,38 @@ namespace UnityEngine
 		public static int sleepTimeout;
 	}
 
-	public static class SleepTimeout
+	public static partial class SleepTimeout
 	{
 		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
+	public sealed partial class SerializeField : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
+	public sealed partial class HideInInspector : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public sealed class HeaderAttribute : Attribute
+	public sealed partial class HeaderAttribute : Attribute
 	{
 		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute
+	public sealed partial class TooltipAttribute : Attribute
 	{
 		public TooltipAttribute(string tooltip) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute
+	public sealed partial class RangeAttribute : Attribute
 	{
 		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
+	public sealed partial class RequireComponent : Attribute
 	{
 		internal Type m_Type0, m_Type1;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public sealed class GameObject : Object
+	public sealed partial class GameObject : Object
 	{
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_ActiveSelf = true;
@@ -205,7 +205,7 @@ namespace UnityEngine
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-	public class Component : Object
+	public partial class Component : Object
 	{
 		internal GameObject m_GameObject;
 
@@ -243,7 +243,7 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
 	}
 
-	public class Behaviour : Component
+	public partial class Behaviour : Component
 	{
 		internal bool m_Enabled = true;
 

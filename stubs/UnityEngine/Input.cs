@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public struct Touch
+	public partial struct Touch
 	{
 		public int fingerId;
 		public Vector2 position;
@@ -25,10 +25,10 @@ namespace UnityEngine
 		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
 		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
 		JoystickButton0 = 330, JoystickButton1 = 331, JoystickButton2 = 332, JoystickButton3 = 333,
-		JoystickButton4 = 334, JoystickButton5 = 335, JoystickButton6 = 336, JoystickButton7 = 337
+		JoystickButton4 = 334, JoystickButton5 = 335, JoystickButton6 = 336, JoystickButton7 = 337, JoystickButton8 = 338, JoystickButton9 = 339
 	}
 
-	public static class Input
+	public static partial class Input
 	{
 		internal static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();

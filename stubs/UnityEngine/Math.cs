@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public static class Mathf
+	public static partial class Mathf
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
@@ -62,7 +62,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Vector2 : IEquatable<Vector2>
+	public partial struct Vector2 : IEquatable<Vector2>
 	{
 		public float x, y;
 
@@ -106,7 +106,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Vector3 : IEquatable<Vector3>
+	public partial struct Vector3 : IEquatable<Vector3>
 	{
 		public float x, y, z;
 
@@ -168,14 +168,14 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Vector4
+	public partial struct Vector4
 	{
 		public float x, y, z, w;
 		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	}
 
 	[Serializable]
-	public struct Quaternion
+	public partial struct Quaternion
 	{
 		public float x, y, z, w;
 
@@ -274,7 +274,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Color
+	public partial struct Color
 	{
 		public float r, g, b, a;
 
@@ -306,7 +306,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Rect
+	public partial struct Rect
 	{
 		public float x, y, width, height;
 
@@ -323,7 +323,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Bounds
+	public partial struct Bounds
 	{
 		public Vector3 center;
 		public Vector3 extents;
@@ -345,7 +345,7 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Random
+	public static partial class Random
 	{
 		private static System.Random s_Random = new System.Random();
 
@@ -373,7 +373,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Keyframe
+	public partial struct Keyframe
 	{
 		public float time;
 		public float value;
@@ -382,7 +382,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public class AnimationCurve
+	public partial class AnimationCurve
 	{
 		public Keyframe[] keys;
 

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public class MonoBehaviour : Behaviour
+	public partial class MonoBehaviour : Behaviour
 	{
 		internal bool m_Awoken;
 		internal bool m_Started;
@@ -76,26 +76,26 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public class YieldInstruction { }
+	public partial class YieldInstruction { }
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed partial class WaitForSeconds : YieldInstruction
 	{
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
+	public sealed partial class WaitForFixedUpdate : YieldInstruction { }
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed partial class WaitForEndOfFrame : YieldInstruction { }
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
+	public partial class WaitForSecondsRealtime : CustomYieldInstruction
 	{
 		private float m_Until;
 		public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; }
 		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until; } }
 	}
 
-	public abstract class CustomYieldInstruction : IEnumerator
+	public abstract partial class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
 		public object Current { get { return null; } }
@@ -103,14 +103,14 @@ namespace UnityEngine
 		public void Reset() { }
 	}
 
-	public class AsyncOperation : YieldInstruction
+	public partial class AsyncOperation : YieldInstruction
 	{
 		public virtual bool isDone { get { return true; } }
 		public virtual float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	/// <summary>A running coroutine: a stack of iterators and what its top one waits for.</summary>
-	public sealed class Coroutine : YieldInstruction
+	public sealed partial class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_Owner;
 		internal readonly IEnumerator m_Root;

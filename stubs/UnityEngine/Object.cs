@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public class Object
+	public partial class Object
 	{
 		[NonSerialized] internal bool m_Destroyed;
 		[NonSerialized] internal bool m_DestroyQueued;
@@ -150,7 +150,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>The deep copy behind Instantiate.</summary>
-	internal static class Cloner
+	internal static partial class Cloner
 	{
 		internal static GameObject CloneHierarchy(GameObject source, Dictionary<Object, Object> map)
 		{

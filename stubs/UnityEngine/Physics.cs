@@ -3,7 +3,7 @@
 // bounds of a rigidbody's collider meet another collider (see Runtime.Triggers).
 namespace UnityEngine
 {
-	public class Collider : Component
+	public partial class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
@@ -25,7 +25,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class BoxCollider : Collider
+	public partial class BoxCollider : Collider
 	{
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
@@ -38,10 +38,48 @@ namespace UnityEngine
 		private static Vector3 Abs(Vector3 v) { return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z)); }
 	}
 
-	public class Rigidbody : Component
+	public partial struct RaycastHit
+	{
+		public Vector3 point;
+		public Vector3 normal;
+		public float distance;
+		public Collider collider;
+	}
+
+	public partial class Rigidbody : Component
 	{
 		public bool isKinematic;
 		public bool useGravity = true;
 		public Vector3 velocity;
+	}
+}
+
+namespace UnityEngine
+{
+	/// <summary>The layers the host's project defines, by name.</summary>
+	public partial struct LayerMask
+	{
+		internal static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "PowerUp" };
+
+		public static int NameToLayer(string layerName) { return System.Array.IndexOf(s_Names, layerName); }
+	}
+
+	/// <summary>Editor drawing; nothing is drawn here.</summary>
+	public static partial class Gizmos
+	{
+		public static Color color;
+		public static void DrawSphere(Vector3 center, float radius) { }
+	}
+
+	public static partial class RectTransformUtility
+	{
+		/// <summary>Whether a screen point lies in the rectangle, taken at the transform's position and scale.</summary>
+		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+		{
+			Rect r = rect.rect;
+			Vector3 s = rect.lossyScale;
+			Vector3 p = rect.position;
+			return screenPoint.x >= p.x + r.x * s.x && screenPoint.x <= p.x + r.xMax * s.x && screenPoint.y >= p.y + r.y * s.y && screenPoint.y <= p.y + r.yMax * s.y;
+		}
 	}
 }

@@ -12,7 +12,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	internal static class Runtime
+	internal static partial class Runtime
 	{
 		internal enum Phase { Fixed, Update, EndOfFrame }
 
@@ -391,6 +391,12 @@ namespace UnityEngine
 		/// <summary>Forgets every object, as a new process would start.</summary>
 		internal static void Reset()
 		{
+			foreach (GameObject go in s_Objects)
+			{
+				go.m_Destroyed = true;
+				foreach (Component c in go.m_Components)
+					c.m_Destroyed = true;
+			}
 			s_Objects.Clear();
 			s_Coroutines.Clear();
 			s_Invokes.Clear();

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable
+	public partial class Transform : Component, IEnumerable
 	{
 		internal Transform m_Parent;
 		internal List<Transform> m_Children = new List<Transform>();
@@ -199,7 +199,7 @@ namespace UnityEngine
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 	}
 
-	public sealed class RectTransform : Transform
+	public sealed partial class RectTransform : Transform
 	{
 		internal Vector2 m_SizeDelta = new Vector2(100f, 100f);
 		internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);

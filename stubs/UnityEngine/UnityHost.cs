@@ -7,7 +7,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public static class UnityHost
+	public static partial class UnityHost
 	{
 		/// <summary>Exceptions the scripts threw (logged and survived, as Unity does).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();

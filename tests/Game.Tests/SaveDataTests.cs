@@ -45,10 +45,10 @@ public class SaveDataTests
     static Upgrade NewUpgrade(UpgradeEnum type, int min, int max, int price)
     {
         var upgrade = new Upgrade();
-        Inspector.Set(upgrade, "type", type);
-        Inspector.Set(upgrade, "minValue", min);
-        Inspector.Set(upgrade, "maxValue", max);
-        Inspector.Set(upgrade, "price", price);
+        Example.Build.Set(upgrade, "type", type);
+        Example.Build.Set(upgrade, "minValue", min);
+        Example.Build.Set(upgrade, "maxValue", max);
+        Example.Build.Set(upgrade, "price", price);
         return upgrade;
     }
 

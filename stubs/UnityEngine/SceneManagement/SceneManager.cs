@@ -5,12 +5,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
+	public partial struct Scene
 	{
 		public string name;
 	}
 
-	public static class SceneManager
+	public static partial class SceneManager
 	{
 		internal static readonly Dictionary<string, Action> s_Builders = new Dictionary<string, Action>();
 		private static string s_Active = "";

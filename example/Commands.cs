@@ -1,0 +1,143 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// The example's commands: what a player does with the device (taps, fingers held, tilt, keys,
+    /// a gamepad) and what the host does (run frames, print what is up, quit).
+    /// </summary>
+    public class Commands
+    {
+        public const float Frame = 1f / 60f;
+
+        private readonly TextWriter output;
+
+        public Commands(TextWriter output)
+        {
+            this.output = output;
+        }
+
+        public void Run(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return;
+            string argument = words.Length > 1 ? string.Join(" ", words.Skip(1)) : "";
+            switch (words[0])
+            {
+                case "click": Click(argument); break;
+                case "hold": Hold(argument); break;
+                case "tilt": UnityHost.SetAcceleration(new Vector3(Number(argument), 0f, -1f)); Step(); break;
+                case "key": Key(argument); break;
+                case "pad": Pad(words.Skip(1).ToArray()); break;
+                case "wait": UnityHost.Run(Number(argument)); break;
+                case "show": Show(); break;
+                case "quit": UnityHost.Quit(); break;
+                default: output.WriteLine("unknown command: " + words[0]); break;
+            }
+        }
+
+        static float Number(string text)
+        {
+            return float.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        static void Step()
+        {
+            UnityHost.Step(Frame);
+        }
+
+        /// <summary>Taps the button on the active object of that name (or path), as the event system would.</summary>
+        public void Click(string name)
+        {
+            GameObject target = GameObject.Find(name);
+            if (target == null || target.GetComponent<Button>() == null)
+            {
+                output.WriteLine("no active button " + name);
+                return;
+            }
+            var data = new PointerEventData { pointerPress = target };
+            foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(data);
+            foreach (IPointerUpHandler handler in target.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(data);
+            foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
+                if (((Behaviour)handler).isActiveAndEnabled) handler.OnPointerClick(data);
+            Step();
+        }
+
+        /// <summary>A finger on the lower left or right half of the screen, or none.</summary>
+        void Hold(string side)
+        {
+            UnityHost.Release(0);
+            if (side == "left" || side == "right")
+            {
+                Step();
+                UnityHost.Touch(0, new Vector2((side == "left" ? 0.25f : 0.75f) * Screen.width, 0.25f * Screen.height));
+            }
+            Step();
+        }
+
+        void Key(string name)
+        {
+            var key = (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+            UnityHost.SetKey(key, true);
+            Step();
+            UnityHost.SetKey(key, false);
+            Step();
+        }
+
+        /// <summary>pad connect|disconnect, pad stick X Y, pad dpad up|down|left|right, pad press a|b|x|y|start.</summary>
+        void Pad(string[] words)
+        {
+            switch (words.Length > 0 ? words[0] : "")
+            {
+                case "connect": UnityHost.SetJoysticks("Gamepad"); Step(); break;
+                case "disconnect": UnityHost.SetJoysticks(); Step(); break;
+                case "stick":
+                    UnityHost.SetAxis("LeftStickX", Number(words[1]));
+                    UnityHost.SetAxis("LeftStickY", Number(words[2]));
+                    Step();
+                    break;
+                case "dpad":
+                    string axis = words[1] == "up" || words[1] == "down" ? "DPadY" : "DPadX";
+                    UnityHost.SetAxis(axis, words[1] == "up" || words[1] == "right" ? 1f : -1f);
+                    Step();
+                    UnityHost.SetAxis(axis, 0f);
+                    Step();
+                    break;
+                case "press":
+                    var button = new[] { "a", "b", "x", "y", "", "", "", "start" };
+                    var key = KeyCode.JoystickButton0 + Array.IndexOf(button, words[1].ToLowerInvariant());
+                    UnityHost.SetKey(key, true);
+                    Step();
+                    UnityHost.SetKey(key, false);
+                    Step();
+                    break;
+                default: output.WriteLine("pad connect|disconnect|stick X Y|dpad DIR|press BUTTON"); break;
+            }
+        }
+
+        /// <summary>Prints the screens that are up with the texts they show, the game state, credits, distance and records.</summary>
+        public void Show()
+        {
+            var menuSystem = UnityEngine.Object.FindObjectOfType<MenuSystem>();
+            if (menuSystem != null)
+            {
+                foreach (MenuScreen screen in menuSystem.GetComponentsInChildren<MenuScreen>())
+                {
+                    string texts = string.Join(" | ", screen.GetComponentsInChildren<Text>().Where(t => t.text != "").Select(t => t.name + ": " + t.text.Trim()));
+                    output.WriteLine("screen " + screen.name + (texts == "" ? "" : "  [" + texts + "]"));
+                }
+            }
+            PlayerControl ship = GameManager.Player;
+            output.WriteLine("state " + GameManager.CurrentState + ", time scale " + Time.timeScale + (ship.gameObject.activeInHierarchy ? string.Format(CultureInfo.InvariantCulture, ", ship at x {0:F1} z {1:F1}", ship.transform.position.x, ship.transform.position.z) : ""));
+            output.WriteLine("credits " + GameManager.TotalCredits + " (this race " + GameManager.CreditsThisRace + ")");
+            output.WriteLine("distance " + GameManager.LevelManager.TotalDistance);
+            output.WriteLine("records " + string.Join(", ", GameManager.WorldsInfo.worldItemInfoList.Select(w => "world " + w.worldID + ": " + w.record + (w.isBought ? "" : " (locked)"))));
+        }
+    }
+}

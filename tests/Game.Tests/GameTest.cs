@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using Example;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Starts the game as the example does, in a data folder of its own, and drives it with the
+/// example's commands.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+    protected readonly StringWriter Output = new StringWriter();
+    protected Commands Commands;
+
+    protected void Start()
+    {
+        UnityHost.Log = null;
+        Host.Start(DataFolder);
+        Commands = new Commands(Output);
+        Run("wait 1");
+    }
+
+    /// <summary>Leaves as the app does and starts again on the same data.</summary>
+    protected void Restart()
+    {
+        UnityHost.Quit();
+        Start();
+    }
+
+    protected void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+            Commands.Run(command);
+    }
+
+    protected static MenuScreen Screen(string name)
+    {
+        return GameManager.MenuSystem.GetScreen(name);
+    }
+
+    protected static bool IsUp(string screen)
+    {
+        return Screen(screen).gameObject.activeInHierarchy;
+    }
+
+    public void Dispose()
+    {
+        Assert.Empty(UnityHost.Exceptions);
+    }
+}
