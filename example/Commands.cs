@@ -36,6 +36,7 @@ namespace Example
                 case "key": Key(argument); break;
                 case "pad": Pad(words.Skip(1).ToArray()); break;
                 case "wait": UnityHost.Run(Number(argument)); break;
+                case "background": Background(Number(argument)); break;
                 case "show": Show(); break;
                 case "quit": UnityHost.Quit(); break;
                 default: output.WriteLine("unknown command: " + words[0]); break;
@@ -121,6 +122,14 @@ namespace Example
             }
         }
 
+        /// <summary>The app goes to the background for a while (no frames run) and comes back.</summary>
+        void Background(float seconds)
+        {
+            UnityHost.Pause(true);
+            UnityHost.Pause(false);
+            Step();
+        }
+
         /// <summary>Prints the screens that are up with the texts they show, the game state, credits, distance and records.</summary>
         public void Show()
         {
@@ -129,10 +138,13 @@ namespace Example
             {
                 foreach (MenuScreen screen in menuSystem.GetComponentsInChildren<MenuScreen>())
                 {
-                    string texts = string.Join(" | ", screen.GetComponentsInChildren<Text>().Where(t => t.text != "").Select(t => t.name + ": " + t.text.Trim()));
+                    string texts = string.Join(" | ", screen.GetComponentsInChildren<Text>().Where(t => t.text != "" && t.transform.lossyScale.x != 0f).Select(t => t.name + ": " + t.text.Trim()));
                     output.WriteLine("screen " + screen.name + (texts == "" ? "" : "  [" + texts + "]"));
                 }
             }
+            var popup = UnityEngine.Object.FindObjectOfType<InfoPopup>();
+            if (popup != null && popup.messageText.gameObject.activeInHierarchy)
+                output.WriteLine("message " + popup.messageText.text);
             PlayerControl ship = GameManager.Player;
             output.WriteLine("state " + GameManager.CurrentState + ", time scale " + Time.timeScale + (ship.gameObject.activeInHierarchy ? string.Format(CultureInfo.InvariantCulture, ", ship at x {0:F1} z {1:F1}", ship.transform.position.x, ship.transform.position.z) : ""));
             output.WriteLine("credits " + GameManager.TotalCredits + " (this race " + GameManager.CreditsThisRace + ")");

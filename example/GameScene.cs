@@ -33,6 +33,12 @@ namespace Example
             var debug = Go("Debug");
             debug.AddComponent<DebugMode>();
             debug.AddComponent<MyDebug>();
+            // The pressure-steering tuning panel, off in a release build.
+            var touchPanel = Ui("TouchDebug", debug.transform);
+            var touchDebug = touchPanel.AddComponent<DEBUG_3DTOUCH>();
+            touchDebug.tex = Text("Pressure", touchPanel.transform, "15");
+            touchDebug.texSwitch = Text("Steer", touchPanel.transform, "");
+            touchPanel.SetActive(false);
 
             PlayerControl player = Player();
             Track(player);
@@ -84,10 +90,18 @@ namespace Example
             control.yaw = 0.2f;
             control.pitch = 0.1f;
 
+            playerObject.AddComponent<AudioSource>();
+            playerObject.AddComponent<EngineTouchSound>();
+            // The avoiding and shielding helpers are in the scene but switched off.
+            var avoidShield = playerObject.AddComponent<AvoidShieldActivator>();
+            avoidShield.avoiders = Helper(playerObject, "Avoiders", true, false);
+            avoidShield.shields = Helper(playerObject, "Shields", false, true);
+
             var magnet = Go("Magnet", playerObject.transform);
             Box(magnet, new Vector3(20f, 4f, 10f), true);
             magnet.AddComponent<Rigidbody>().isKinematic = true;
             magnet.AddComponent<PickupMagnet>();
+            avoidShield.pickupMagnet = magnet;
 
             var mover = camera.AddComponent<CameraMover>();
             mover.player = playerObject;
@@ -108,6 +122,20 @@ namespace Example
             return control;
         }
 
+        static GameObject Helper(GameObject player, string name, bool avoid, bool shield)
+        {
+            var helper = Go(name, player.transform);
+            Box(helper, new Vector3(12f, 4f, 20f), true);
+            var test = helper.AddComponent<TestForCollision>();
+            test.player = player;
+            test.powerOfPush = 0.5f;
+            test.autoAvoid = avoid;
+            test.shielding = shield;
+            helper.AddComponent<testDummyMove>();
+            helper.SetActive(false);
+            return helper;
+        }
+
         static List<ShipDefinition> ships;
         static Camera skyCamera;
 
@@ -120,7 +148,9 @@ namespace Example
             var position = body.AddComponent<ShipPosition>();
             position.OffsetFrom = new Vector3(0f, 0f, 1f);
             position.OffsetTo = new Vector3(0f, 0f, 3f);
-            Go("Engine", body.transform).AddComponent<ParticleSystem>();
+            var engine = Go("Engine", body.transform);
+            engine.AddComponent<ParticleSystem>();
+            engine.AddComponent<ParticleBoost>();
             Go("ShadowShip", model.transform, new Vector3(0f, 0.1f, 0f));
             UnityHost.Prefab(model);
 
@@ -132,12 +162,14 @@ namespace Example
             Set(definition, "shipIcon", Sprite(type + "_icon"));
             Set(definition, "ownByDefault", type == ShipEnum.Classic_Ship);
             int tier = (int)type;
+            // The classic ship has no magnet.
             var upgrades = new List<Upgrade>
             {
-                Upgrade(UpgradeEnum.Magnet, 1, 4 + tier, 60),
                 Upgrade(UpgradeEnum.Multiplier, 1, 4 + tier, 80),
                 Upgrade(UpgradeEnum.Battery, 1, 4 + tier, 100)
             };
+            if (type != ShipEnum.Classic_Ship)
+                upgrades.Insert(0, Upgrade(UpgradeEnum.Magnet, 1, 4 + tier, 60));
             Set(definition, "upgradeList", upgrades);
             UnityHost.Prefab(definitionObject);
             return definition;
@@ -192,14 +224,16 @@ namespace Example
             info.skyboxColor = sky;
             int baseId = world * 10;
             GameObject open = Block("Open" + world, baseId + 1, new float[0]);
-            GameObject pillars = Block("Pillars" + world, baseId + 2, new[] { -14f, 14f });
+            GameObject pillars = Block("Pillars" + world, baseId + 2, new[] { -10f, 10f });
             GameObject wall = Block("Wall" + world, baseId + 3, new[] { 0f });
             GameObject empty = Block("EmptyPlane" + world, 990 + world - 1, null);
             info.prefabsUsedInLevel = new[] { open, pillars, wall, empty };
 
-            Section(worldObject.transform, "Start", 3, new[] { open }, "出发!", 1f);
-            Section(worldObject.transform, "Pillars", 6, new[] { open, pillars }, null, 1.1f);
-            Section(worldObject.transform, "Walls", 6, new[] { pillars, wall }, null, 1.1f);
+            // Flying straight down the middle passes the first two sections (about 230 m) and
+            // meets the first wall in the third.
+            Section(worldObject.transform, "Start", 5, new[] { open }, "出发!", 1f);
+            Section(worldObject.transform, "Pillars", 18, new[] { open, pillars }, null, 1.1f);
+            Section(worldObject.transform, "Walls", 8, new[] { pillars, wall }, null, 1.1f);
         }
 
         static void Section(Transform world, string name, int rows, GameObject[] blocks, string message, float speedUp)
@@ -215,7 +249,10 @@ namespace Example
                 sectionObject.AddComponent<SpeedIncreaser>().increaseFactor = speedUp;
         }
 
-        /// <summary>A block prefab with obstacles at the given x offsets; null for the empty plane.</summary>
+        /// <summary>
+        /// A block prefab with obstacles at the given x offsets; null for the empty plane. The
+        /// lanes between blocks (x = 20 from a block's middle) are always free.
+        /// </summary>
         static GameObject Block(string name, int id, float[] obstacles)
         {
             var block = Go(name);
@@ -231,11 +268,33 @@ namespace Example
                 {
                     var obstacle = Go("Obstacle", obstacleParent.transform, new Vector3(x, 6f, 0f));
                     obstacle.tag = "Obstackle";
-                    Box(obstacle, new Vector3(8f, 12f, 8f), true);
+                    Box(obstacle, new Vector3(6f, 12f, 6f), true);
+                    obstacle.AddComponent<VibrationDistanceBased>();
+                    var turn = obstacle.AddComponent<RotationDistanceBased>();
+                    turn.motionCurve = Curve(0f, 0f, 300f, 1f);
+                    turn.rotationSpeedScaler = new Vector3(0f, 90f, 0f);
                 }
-                Go("CoinPoint", block.transform, new Vector3(-7f, 6f, -30f)).AddComponent<PowerupSpawnPoint>();
-                Go("CoinPoint", block.transform, new Vector3(7f, 6f, 30f)).AddComponent<PowerupSpawnPoint>();
-                Go("EnergyPoint", block.transform, new Vector3(0f, 6f, -40f)).AddComponent<PowerupSpawnPoint>().spawnEnergy = true;
+                // Lamps along the edges, switched on a few at a time, spinning as the ship comes.
+                var lamps = Go("Lamps", block.transform);
+                lamps.AddComponent<ObstacleActivator>().ObstaclesPerFixedUpdate = 1;
+                foreach (float x in new[] { -19f, 19f })
+                {
+                    var lamp = Go("Lamp", lamps.transform, new Vector3(x, 12f, 0f));
+                    var spin = lamp.AddComponent<Rotation>();
+                    spin.YrotationCurve = Curve(0f, 0f, 1f, 1f);
+                    spin.XrotationCurve = new AnimationCurve();
+                    spin.ZrotationCurve = new AnimationCurve();
+                    spin.RotationScaler = new Vector3(0f, 180f, 0f);
+                    spin.useOptimalization = true;
+                    var sway = lamp.AddComponent<RotationDistanceBased2>();
+                    sway.motionCurve = Curve(0f, 0f, 200f, 1f);
+                    sway.rotationSpeedScaler = new Vector3(0f, 0f, 20f);
+                }
+                Go("CoinPoint", block.transform, new Vector3(0f, 6f, -20f)).AddComponent<PowerupSpawnPoint>();
+                Go("CoinPoint", block.transform, new Vector3(0f, 6f, 30f)).AddComponent<PowerupSpawnPoint>();
+                var energyPoint = Go("EnergyPoint", block.transform, new Vector3(0f, 6f, -40f));
+                energyPoint.AddComponent<PowerupSpawnPoint>().spawnEnergy = true;
+                energyPoint.AddComponent<EnergySpawnPoint>();
             }
             return UnityHost.Prefab(block);
         }
@@ -292,6 +351,9 @@ namespace Example
             pickup.AddComponent<PowerupCollectable>().PowerupType = type;
             var powerup = Go("Powerup", pickup.transform);
             powerup.AddComponent<AudioSource>();
+            powerup.AddComponent<RotateAround>();
+            var reset = powerup.AddComponent<ResetObject>();
+            Set(reset, "resetRotation", true);
             UnityHost.Prefab(pickup);
             return powerup;
         }
@@ -342,6 +404,19 @@ namespace Example
             RateMeScreen();
             CloudOptions();
 
+            // The credit multiplier's timer lives beside the HUD, so that it finds the player when
+            // the scene wakes.
+            var multiplierTimer = Ui<RadialTimer>("MultiplierTimer", canvas);
+            multiplierTimer.timer = Ui<Image>("Timer", multiplierTimer.transform).gameObject;
+            multiplierTimer.speed = 5f;
+            multiplierTimer.offset = new Vector3(0f, -80f, 0f);
+            multiplierTimer.multiplierIcon = new GameObject[5];
+            for (int i = 0; i < 5; i++)
+            {
+                multiplierTimer.multiplierIcon[i] = Text("x" + (i + 2), multiplierTimer.transform, "x" + (i + 2)).gameObject;
+                multiplierTimer.multiplierIcon[i].SetActive(false);
+            }
+
             var fade = Ui<Image>("ScreenFade", canvas);
             fade.gameObject.AddComponent<CanvasGroup>();
             var popup = Ui<InfoPopup>("InfoPopup", canvas);
@@ -371,7 +446,9 @@ namespace Example
             menuSystem.HUD = hud;
             pauseButton = Button("PauseButton", hud.transform, () => gm.PauseGame(0.3f));
             hud.backButton = pauseButton;
-            hud.newRecordBadge = Text("NewRecord", hud.transform, "新纪录").gameObject;
+            var badge = Text("NewRecord", hud.transform, "新纪录");
+            hud.newRecordBadge = badge.gameObject;
+            Set(badge.gameObject.AddComponent<GraphicObjectsFader>(), "images_textsToFade", new MaskableGraphic[] { badge });
             hud.newRecordBadge.SetActive(false);
             hudPadMenu = hud.gameObject.AddComponent<PadMenu>();
 
@@ -387,7 +464,7 @@ namespace Example
         static void MainMenu()
         {
             var menu = Screen<MenuScreen>("MainMenu");
-            Ui("Background", menu.transform);
+            Ui("Background", menu.transform).AddComponent<VibrationStarter>();
             Button("PlayButton", menu.transform, () => { worldSelect.SelectNewWorld(); gm.OnStartGamePressed(); });
             Button("StoreButton", menu.transform, () => gm.OnShowStorePressed());
             Button("WorldsButton", menu.transform, () => gm.OnShowWorldSelectionPressed());
@@ -419,7 +496,14 @@ namespace Example
             menu.recordText = Text("Record", menu.transform);
             menu.creditsThisRaceText = Text("RaceCredits", menu.transform);
             menu.totalCreditsText = Text("TotalCredits", menu.transform);
-            Button("RestartButton", menu.transform, () => { worldSelect.SelectNewWorld(); gm.OnStartGamePressed(); });
+            var restart = Button<ButtonOnceClicked>("RestartButton", menu.transform, () => { worldSelect.SelectNewWorld(); gm.OnStartGamePressed(); });
+            restart.gameObject.AddComponent<ButtonOnceClickedTimeActivator>().waitTime = 1f;
+            var coins = Ui<CanvasParticle>("CoinParticle", menu.transform);
+            coins.duration = 1f;
+            coins.speedMultiplier = 1f;
+            coins.horizontalSpeedOverlifeTime = Curve(0f, 1f, 1f, 0f);
+            coins.verticalSpeedOverlifeTime = Curve(0f, 1f, 1f, -1f);
+            coins.gameObject.SetActive(false);
             menu.backButton = Button("MenuButton", menu.transform, () => gm.OnShowMainMenu());
         }
 
@@ -427,6 +511,8 @@ namespace Example
         {
             var menu = Screen<MenuScreen>("LoadingScreen");
             loadingLevelManager.loadingSlider = Slider("LoadingSlider", menu.transform);
+            var spinner = menu.gameObject.AddComponent<LoadingSimulator>();
+            spinner.slider = Slider("Spinner", menu.transform);
             Text("Loading", menu.transform, "加载中");
         }
 
@@ -438,7 +524,9 @@ namespace Example
             chance.slider = Slider("Timer", menu.transform);
             Text("Question", menu.transform, "观看广告继续?");
             Button("AdButton", menu.transform, () => chance.AdButtonClicked());
-            Back(menu, () => chance.CloseButtonClicked()).name = "CloseButton";
+            var close = Back(menu, () => chance.CloseButtonClicked());
+            close.name = "CloseButton";
+            close.gameObject.AddComponent<ButtonActivator>().waitTime = 0.5f;
         }
 
         static void OptionsMenu()
@@ -471,6 +559,10 @@ namespace Example
             builder.shipDefinitionList = ships;
             builder.upgradeDefinitionContainer = container;
             builder.shipStoreItemPrefab = ShipStoreItem();
+            var preview = Go("ShipPreviewCamera", menu.transform);
+            var previewCamera = preview.AddComponent<ShipRenderCamera>();
+            previewCamera.cameraSource = preview.AddComponent<Camera>();
+            previewCamera.renderWindow = Ui("ShipPreview", menu.transform).GetComponent<RectTransform>();
             builder.upgradeStoreItemPrefab = UpgradeStoreItem(container);
             builder.upgradeStoreItemDisabledPrefab = UnityHost.Prefab(Ui("UpgradeDisabled", null));
 

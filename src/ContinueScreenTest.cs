@@ -93,7 +93,11 @@ public class ContinueScreenTest : MonoBehaviour
         if (!isUserWatchedWholeAd)
         {
             gameManager.Resignation();
-        }        
+        }
+        else
+        {
+            gameManager.OnFullAdShowClick();
+        }
 
         CloseScreen();
     }

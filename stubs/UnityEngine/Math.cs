@@ -394,6 +394,16 @@ namespace UnityEngine
 
 		public Keyframe this[int index] { get { return keys[index]; } }
 
+		public int AddKey(float time, float value)
+		{
+			var list = new System.Collections.Generic.List<Keyframe>(keys);
+			int i = list.FindIndex(k => k.time > time);
+			if (i < 0) i = list.Count;
+			list.Insert(i, new Keyframe(time, value));
+			keys = list.ToArray();
+			return i;
+		}
+
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));

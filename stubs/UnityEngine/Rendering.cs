@@ -38,6 +38,9 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material material = new Material();
 		public Material sharedMaterial;
+
+		/// <summary>No mesh here: a unit box at the object's position and scale.</summary>
+		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 
 	public partial class MeshRenderer : Renderer { }
