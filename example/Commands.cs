@@ -17,10 +17,13 @@ namespace Example
         public const float Frame = 1f / 60f;
 
         private readonly TextWriter output;
+        private readonly bool realTime;
 
-        public Commands(TextWriter output)
+        /// <summary>With realTime, frames keep pace with the wall clock, as on a device.</summary>
+        public Commands(TextWriter output, bool realTime = false)
         {
             this.output = output;
+            this.realTime = realTime;
         }
 
         public void Run(string line)
@@ -35,7 +38,7 @@ namespace Example
                 case "tilt": UnityHost.SetAcceleration(new Vector3(Number(argument), 0f, -1f)); Step(); break;
                 case "key": Key(argument); break;
                 case "pad": Pad(words.Skip(1).ToArray()); break;
-                case "wait": UnityHost.Run(Number(argument)); break;
+                case "wait": Wait(Number(argument)); break;
                 case "background": Background(Number(argument)); break;
                 case "show": Show(); break;
                 case "quit": UnityHost.Quit(); break;
@@ -51,6 +54,18 @@ namespace Example
         static void Step()
         {
             UnityHost.Step(Frame);
+        }
+
+        void Wait(float seconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int frame = 1; frame <= Math.Round(seconds / Frame); frame++)
+            {
+                Step();
+                int ahead = (int)(frame * Frame * 1000f - clock.ElapsedMilliseconds);
+                if (realTime && ahead > 0)
+                    System.Threading.Thread.Sleep(ahead);
+            }
         }
 
         /// <summary>Taps the button on the active object of that name (or path), as the event system would.</summary>
@@ -142,6 +157,8 @@ namespace Example
                     output.WriteLine("screen " + screen.name + (texts == "" ? "" : "  [" + texts + "]"));
                 }
             }
+            foreach (Text text in menuSystem.GetComponentsInChildren<Text>().Where(t => t.text != "" && t.GetComponentInParent<MenuScreen>() == null && t.GetComponentInParent<InfoPopup>() == null))
+                output.WriteLine(text.name + ": " + text.text.Trim().Replace("\n", " | "));
             var popup = UnityEngine.Object.FindObjectOfType<InfoPopup>();
             if (popup != null && popup.messageText.gameObject.activeInHierarchy)
                 output.WriteLine("message " + popup.messageText.text);

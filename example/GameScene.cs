@@ -473,6 +473,7 @@ namespace Example
             Button("RankingButton", menu.transform, () => gm.OnShowRankingPressed());
             Button("AchievementsButton", menu.transform, () => gm.OnShowAchievementPressed());
             Button("CloudButton", menu.transform, () => gm.OnShowCloudOptionsPressed());
+            RemoteConfigScene.AddToGameScene(canvas, menu.transform);
         }
 
         static void PauseMenu()
@@ -536,6 +537,7 @@ namespace Example
             soundSlider = Slider("SoundSlider", menu.transform);
             var language = menu.gameObject.AddComponent<LanguageManager>();
             language.language = Text("Language", menu.transform);
+            AnalyticsScene.AddToGameScene(menu.transform);
             Back(menu, () => menuSystem.GoBack(0.3f));
         }
 

@@ -12,10 +12,11 @@ namespace Example
     /// </summary>
     public static class Host
     {
-        public static void Start(string dataFolder, string firstScene = GameScene.Name)
+        public static void Start(string dataFolder, string firstScene = SplashScene.Name)
         {
             UnityHost.Start(Path.GetFullPath(dataFolder));
             DropDeadListeners();
+            UnityHost.RegisterScene(SplashScene.Name, SplashScene.Build);
             UnityHost.RegisterScene(GameScene.Name, GameScene.Build);
             UnityEngine.SceneManagement.SceneManager.LoadScene(firstScene);
         }

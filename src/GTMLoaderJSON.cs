@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using SimpleJSON;
+using CrossPromoSimpleJSON;
 
 /// <summary>
 /// Fills the editor test values from an exported container JSON so editor runs can use them.

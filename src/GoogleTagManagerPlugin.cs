@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -17,6 +18,7 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
     private bool loaded = false;
 
     private GoogleTagEditorMode googleTagEditor;    // Mechanism to replace GTM in editor
+    private Dictionary<string, string> editorDataLayer = new Dictionary<string, string>();    // The data layer while there is no native object
     private List<CachedValue<double>> cachedDoubles = new List<CachedValue<double>>();
     private List<CachedValue<long>> cachedLongs = new List<CachedValue<long>>();
 
@@ -128,11 +130,19 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
     private void LoadContainer()
     {
         this.loaded = false;
+        // Without the native object the container is the editor values, read again from its JSON.
+        if (GTMPlugin == null)
+        {
+            googleTagEditor.GetComponent<GTMLoaderJSON>().Reload();
+            this.loaded = true;
+        }
     }
 
     private void Awake()
     {
         base.Awake();
+        googleTagEditor = GetComponent<GoogleTagEditorMode>();
+        Initialize();
     }
 
     /*
@@ -178,6 +188,15 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
      */
     private T GetContainerValue<T>(string valueName)
     {
+        // Without the native object the editor value's text is converted to the type asked for; a
+        // missing value reads as an empty string or the type's default, as the native side gives.
+        if (GTMPlugin == null)
+        {
+            GoogleTagEditorMode.Value editorValue = googleTagEditor.editorValues.Find(x => x.key == valueName);
+            if (editorValue == null)
+                return typeof(T) == typeof(string) ? (T)(object)string.Empty : default(T);
+            return (T)Convert.ChangeType(editorValue.value, typeof(T), CultureInfo.InvariantCulture);
+        }
         if (typeof(T) == typeof(string))                           
         {
             // Only string, bool, long and double reach native code; every other type returns its
@@ -255,11 +274,16 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
      */
     public void PushValueToDataLayer(string key, string value)
     {
-        GTMPlugin.Call("PushValueToDataLayer", key, value);
+        if (GTMPlugin == null)
+            editorDataLayer[key] = value;
+        else
+            GTMPlugin.Call("PushValueToDataLayer", key, value);
     }
 
     public string GetValueFromDataLayer(string key)
     {
+        if (GTMPlugin == null)
+            return editorDataLayer.ContainsKey(key) ? editorDataLayer[key] : null;
         return GTMPlugin.Call<string>("GetValueFromDataLayer", key);
     }
 
@@ -297,7 +321,8 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
 
     public bool IsDefault()
     {
-        return GTMPlugin.Call<bool>("IsDefault");
+        // The editor values are the container shipped with the game, the default one.
+        return GTMPlugin == null || GTMPlugin.Call<bool>("IsDefault");
     }
 
     public bool IsLoaded()

@@ -19,7 +19,7 @@ public static class Parameters
     // Analytics
     public static bool IsMicroAnalyticsEnabled = true;
     public static string MicroAnalyticsURL = "http://127.0.0.1:5080/events";
-    public static double MicroAnalyticsSendTimeSpan = 30;
+    public static double MicroAnalyticsSendTimeSpan = 10;
 
     // Cross-promotion
     public static string CrossPromoLink = "http://127.0.0.1:5081/crosspromo/";

@@ -1,9 +1,9 @@
 using System;
-using SimpleJSON;
+using CrossPromoSimpleJSON;
 
 namespace SelbeDor.MicroAnalytics
 {
-	internal class Event : JSONClass
+	internal class Event : JSONObject
 	{
 		public Event()
 		{

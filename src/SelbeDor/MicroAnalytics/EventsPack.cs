@@ -1,5 +1,5 @@
 using System;
-using SimpleJSON;
+using CrossPromoSimpleJSON;
 
 namespace SelbeDor.MicroAnalytics
 {
@@ -23,7 +23,7 @@ namespace SelbeDor.MicroAnalytics
 
 		private static string VARIANTS_KEYWORD = "variants";
 
-		private JSONNode rootNode = new JSONClass();
+		private JSONNode rootNode = new JSONObject();
 
 		/// <summary>
 		/// Rebuilds a stored pack. If parsing yields null, the pack keeps its empty root.

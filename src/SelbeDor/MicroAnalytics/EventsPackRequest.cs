@@ -1,5 +1,5 @@
 using System;
-using SimpleJSON;
+using CrossPromoSimpleJSON;
 
 namespace SelbeDor.MicroAnalytics
 {
@@ -9,7 +9,7 @@ namespace SelbeDor.MicroAnalytics
 
 		private static string EVENTS_PACK_KEYWORD = "eventPack";
 
-		private JSONNode rootNode = new JSONClass();
+		private JSONNode rootNode = new JSONObject();
 
 		public EventsPackRequest(EventsPack eventsPack)
 		{

@@ -127,14 +127,38 @@ namespace SelbeDor.MicroAnalytics
 
 		public static void LogEvent(string category, string action, string label, Dictionary<string, object> dictionary = null)
 		{
+			if (!Singleton<MicroAnalytics>.Instance.isOptOut)
+			{
+				CreateEvent(category, action, label, dictionary);
+				Singleton<MicroAnalytics>.Instance.SaveIfDue();
+			}
 		}
 
 		public static void LogEvent(string category, string action, string label, float value, Dictionary<string, object> dictionary = null)
 		{
+			if (!Singleton<MicroAnalytics>.Instance.isOptOut)
+			{
+				CreateEvent(category, action, label, value, dictionary);
+				Singleton<MicroAnalytics>.Instance.SaveIfDue();
+			}
 		}
 
 		public static void LogEvent(string category, string action, Dictionary<string, object> dictionary = null)
 		{
+			if (!Singleton<MicroAnalytics>.Instance.isOptOut)
+			{
+				CreateEvent(category, action, dictionary);
+				Singleton<MicroAnalytics>.Instance.SaveIfDue();
+			}
+		}
+
+		private void SaveIfDue()
+		{
+			// The pack is saved after every eventsBeforeSavingToDisk events.
+			if (currentEventsPack.Length % eventsBeforeSavingToDisk == 0)
+			{
+				Save();
+			}
 		}
 
 		private static Event CreateEvent(string category, string action, Dictionary<string, object> dictionary)
@@ -162,6 +186,7 @@ namespace SelbeDor.MicroAnalytics
 		{
 			if (Singleton<MicroAnalytics>.Instance.currentEventsPack != null && Singleton<MicroAnalytics>.Instance.currentEventsPack.Length > 0)
 			{
+				Singleton<MicroAnalytics>.Instance.Save();
 				Singleton<MicroAnalytics>.Instance.CreateNewEventsPack();
 			}
 		}
