@@ -35,6 +35,7 @@ namespace Example
             {
                 case "click": Click(argument); break;
                 case "hold": Hold(argument); break;
+                case "swipe": Swipe(argument); break;
                 case "tilt": UnityHost.SetAcceleration(new Vector3(Number(argument), 0f, -1f)); Step(); break;
                 case "key": Key(argument); break;
                 case "pad": Pad(words.Skip(1).ToArray()); break;
@@ -68,20 +69,66 @@ namespace Example
             }
         }
 
-        /// <summary>Taps the button on the active object of that name (or path), as the event system would.</summary>
+        /// <summary>
+        /// Taps the button on the active object of that name (or path; NAME#N for the N-th where
+        /// several match), as the event system would: the pointer goes to the button's place.
+        /// </summary>
         public void Click(string name)
         {
-            GameObject target = GameObject.Find(name);
-            if (target == null || target.GetComponent<Button>() == null)
+            GameObject target = FindButton(name);
+            if (target == null)
             {
                 output.WriteLine("no active button " + name);
                 return;
             }
-            var data = new PointerEventData { pointerPress = target };
-            foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(data);
-            foreach (IPointerUpHandler handler in target.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(data);
-            foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
-                if (((Behaviour)handler).isActiveAndEnabled) handler.OnPointerClick(data);
+            UnityHost.SetMousePosition(target.transform.position);
+            var data = new PointerEventData { pointerPress = target, position = target.transform.position };
+            // As the event system does, an exception in a handler is logged and the tap goes on.
+            foreach (IEventSystemHandler handler in target.GetComponents<IEventSystemHandler>())
+            {
+                if (!((Behaviour)handler).isActiveAndEnabled) continue;
+                try
+                {
+                    if (handler is IPointerDownHandler) ((IPointerDownHandler)handler).OnPointerDown(data);
+                    if (handler is IPointerUpHandler) ((IPointerUpHandler)handler).OnPointerUp(data);
+                    if (handler is IPointerClickHandler) ((IPointerClickHandler)handler).OnPointerClick(data);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e is System.Reflection.TargetInvocationException ? e.InnerException : e);
+                }
+            }
+            Step();
+        }
+
+        static GameObject FindButton(string name)
+        {
+            string[] parts = name.Split('#');
+            string[] path = parts[0].Split('/');
+            int index = parts.Length > 1 ? int.Parse(parts[1]) : 1;
+            foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
+            {
+                Transform t = button.transform;
+                bool match = true;
+                for (int i = path.Length - 1; i >= 0 && match; i--, t = t.parent)
+                    match = t != null && t.name == path[i];
+                if (match && --index == 0)
+                    return button.gameObject;
+            }
+            return null;
+        }
+
+        /// <summary>A finger swiping across the middle of the screen, to the left or right.</summary>
+        void Swipe(string direction)
+        {
+            float step = direction == "left" ? -5f : 5f;
+            var position = new Vector2(Screen.width * 0.5f - 5f * step, Screen.height * 0.5f);
+            for (int i = 0; i <= 10; i++)
+            {
+                UnityHost.Touch(0, position + new Vector2(step * i, 0f));
+                Step();
+            }
+            UnityHost.Release(0);
             Step();
         }
 

@@ -45,7 +45,7 @@ namespace Example
             Pickups();
             Menus(player);
 
-            gm.soundManag = Sounds(gmObject);
+            gm.soundManag = soundManager = Sounds(gmObject);
             gmObject.AddComponent<GooglePlayRankingManager>();
             gmObject.AddComponent<SaveLoadManager>();
             Set(gmObject.AddComponent<RateMeLikeMe>(), "m_minimumScores", 500f);
@@ -96,6 +96,13 @@ namespace Example
             var avoidShield = playerObject.AddComponent<AvoidShieldActivator>();
             avoidShield.avoiders = Helper(playerObject, "Avoiders", true, false);
             avoidShield.shields = Helper(playerObject, "Shields", false, true);
+
+            // A wider trigger that hears obstacles rush by.
+            var whoosh = Go("Whoosh", playerObject.transform);
+            Box(whoosh, new Vector3(16f, 6f, 6f), true);
+            whoosh.AddComponent<Rigidbody>().isKinematic = true;
+            whoosh.AddComponent<AudioSource>().clip = new AudioClip { name = "Whoosh" };
+            whoosh.AddComponent<PlayWhoosh>();
 
             var magnet = Go("Magnet", playerObject.transform);
             Box(magnet, new Vector3(20f, 4f, 10f), true);
@@ -165,12 +172,13 @@ namespace Example
             // The classic ship has no magnet.
             var upgrades = new List<Upgrade>
             {
-                Upgrade(UpgradeEnum.Multiplier, 1, 4 + tier, 80),
-                Upgrade(UpgradeEnum.Battery, 1, 4 + tier, 100)
+                Upgrade(UpgradeEnum.Multiplier, 1, 5 + tier / 2, 80),
+                Upgrade(UpgradeEnum.Battery, 1, 5 + tier / 2, 100)
             };
             if (type != ShipEnum.Classic_Ship)
-                upgrades.Insert(0, Upgrade(UpgradeEnum.Magnet, 1, 4 + tier, 60));
+                upgrades.Insert(0, Upgrade(UpgradeEnum.Magnet, 1, 5 + tier / 2, 60));
             Set(definition, "upgradeList", upgrades);
+            definitionObject.AddComponent<ShipInfo>().upgradeList = upgrades;
             UnityHost.Prefab(definitionObject);
             return definition;
         }
@@ -267,7 +275,7 @@ namespace Example
                 foreach (float x in obstacles)
                 {
                     var obstacle = Go("Obstacle", obstacleParent.transform, new Vector3(x, 6f, 0f));
-                    obstacle.tag = "Obstackle";
+                    obstacle.tag = x == 0f ? "ObstacleCollider" : "Obstackle";
                     Box(obstacle, new Vector3(6f, 12f, 6f), true);
                     obstacle.AddComponent<VibrationDistanceBased>();
                     var turn = obstacle.AddComponent<RotationDistanceBased>();
@@ -384,9 +392,12 @@ namespace Example
 
         static void Menus(PlayerControl player)
         {
+            // A screen-space canvas: its rect is the screen and its middle the screen's middle.
             var canvasObject = Ui("Canvas", null);
             canvasObject.AddComponent<Canvas>();
             canvas = canvasObject.transform;
+            canvas.position = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0f);
+            ((RectTransform)canvas).sizeDelta = new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height);
             menuSystem = canvasObject.AddComponent<MenuSystem>();
             canvasObject.AddComponent<RatioScaler>();
 
@@ -445,6 +456,8 @@ namespace Example
             var hud = Ui<HUD>("HUD", canvas);
             menuSystem.HUD = hud;
             pauseButton = Button("PauseButton", hud.transform, () => gm.PauseGame(0.3f));
+            Set(pauseButton.gameObject.AddComponent<iPhoneXPosition>(), "position", new Vector2(-60f, -40f));
+            hud.gameObject.AddComponent<iPhoneXScale>().scale = new Vector3(0.9f, 0.9f, 1f);
             hud.backButton = pauseButton;
             var badge = Text("NewRecord", hud.transform, "新纪录");
             hud.newRecordBadge = badge.gameObject;
@@ -465,8 +478,10 @@ namespace Example
         {
             var menu = Screen<MenuScreen>("MainMenu");
             Ui("Background", menu.transform).AddComponent<VibrationStarter>();
-            Button("PlayButton", menu.transform, () => { worldSelect.SelectNewWorld(); gm.OnStartGamePressed(); });
-            Button("StoreButton", menu.transform, () => gm.OnShowStorePressed());
+            var play = Button("PlayButton", menu.transform, () => { worldSelect.SelectNewWorld(); gm.OnStartGamePressed(); });
+            play.gameObject.AddComponent<RatioMover>().offset4_3 = new Vector2(0f, -40f);
+            var store = Button("StoreButton", menu.transform, () => gm.OnShowStorePressed());
+            store.gameObject.AddComponent<ShipStoreInfo>().objectsToActivate = new[] { Text("NewBadge", store.transform, "新!").gameObject };
             Button("WorldsButton", menu.transform, () => gm.OnShowWorldSelectionPressed());
             Button("OptionsButton", menu.transform, () => gm.OnShowOptionsPressed());
             Button("ShopButton", menu.transform, () => gm.OnShowPremiumShop());
@@ -533,12 +548,56 @@ namespace Example
         static void OptionsMenu()
         {
             var menu = Screen<MenuScreen>("OptionsMenu");
-            musicSlider = Slider("MusicSlider", menu.transform);
-            soundSlider = Slider("SoundSlider", menu.transform);
+            var title = Ui("Title", menu.transform);
+            title.AddComponent<LanguageParentManager>();
+            foreach (LanguageManager.Language titleLanguage in new[] { LanguageManager.Language.EN, LanguageManager.Language.CN })
+            {
+                var label = Ui(titleLanguage.ToString(), title.transform);
+                Set(label.AddComponent<Language>(), "language", titleLanguage);
+                Text("Text", label.transform, titleLanguage == LanguageManager.Language.CN ? "设置" : "Options");
+            }
+            musicSlider = VolumeSlider(menu.transform, "Music", () => soundManager.Mute_UnmuteMusic());
+            soundSlider = VolumeSlider(menu.transform, "Sound", () => soundManager.Mute_UnmuteSound());
+
+            var vibrations = Button("VibrationsButton", menu.transform, null).gameObject.AddComponent<GUIButtonPressedOptions>();
+            vibrations.buttonName = "Vibrations";
+            vibrations.normalState = new List<GameObject> { Text("On", vibrations.transform, "震动: 开").gameObject };
+            vibrations.turnOffState = new List<GameObject> { Text("Off", vibrations.transform, "震动: 关").gameObject };
+            vibrations.pressedStateAfterNormal = new List<GameObject> { Ui("Pressed", vibrations.transform) };
+            vibrations.pressedStateAfterOff = new List<GameObject> { Ui("PressedOff", vibrations.transform) };
+
+            SteeringButton(menu.transform, "TouchSteering", "触摸", PlayerInput.TOUCH_INPUT, true);
+            SteeringButton(menu.transform, "TiltSteering", "倾斜", PlayerInput.ACCELEROMATR_INPUT, false);
+
             var language = menu.gameObject.AddComponent<LanguageManager>();
             language.language = Text("Language", menu.transform);
             AnalyticsScene.AddToGameScene(menu.transform);
             Back(menu, () => menuSystem.GoBack(0.3f));
+        }
+
+        static SoundManager soundManager;
+
+        /// <summary>A volume slider with its mute button, which shows whether the channel is on.</summary>
+        static Slider VolumeSlider(Transform menu, string channel, UnityEngine.Events.UnityAction mute)
+        {
+            var slider = Slider(channel + "Slider", menu);
+            slider.gameObject.AddComponent<SliderFillDeactivator>().turnOffValue = 0.05f;
+            var visual = slider.gameObject.AddComponent<Button_SliderVisual>();
+            var button = Button(channel + "Button", menu, mute);
+            Set(visual, "objectsInActiveState", new[] { Text("On", button.transform, channel + " on").gameObject });
+            Set(visual, "objectsInDeactiveState", new[] { Text("Off", button.transform, channel + " off").gameObject });
+            return slider;
+        }
+
+        /// <summary>One of the steering buttons: choosing it stores its steering type.</summary>
+        static void SteeringButton(Transform menu, string name, string label, int steering, bool onByDefault)
+        {
+            var group = Ui(name, menu).AddComponent<OneOfButtonsGroup>();
+            Button("Button", group.transform, group.OnClick);
+            Set(group, "valueWhenActive", steering);
+            Set(group, "defaultState", Enum.Parse(typeof(OneOfButtonsGroup).GetNestedType("buttonState", System.Reflection.BindingFlags.NonPublic), onByDefault ? "on" : "off"));
+            group.normalState = new List<GameObject> { Text("Chosen", group.transform, label + " ✓").gameObject };
+            group.turnOffState = new List<GameObject> { Text("NotChosen", group.transform, label).gameObject };
         }
 
         static void ShipStore()
@@ -583,10 +642,38 @@ namespace Example
             receiverRect.anchorMax = new Vector2(1f, 0.8f);
             area.AddComponent<ScrollAreaInput>().ignoreList = new List<RectTransform>();
 
+            receiver.reflectX = true;
+
+            // The classic ship's skin, owned from the start.
+            var skin = Ui<ShipSkin>("ClassicSkin", menu.transform);
+            skin.itemID = "ShipSkin_Classic_Ship";
+            skin.ship = ShipEnum.Classic_Ship;
+            skin.ownByDefault = true;
+            skin.activeByDeafult = true;
+            var skinItem = skin.gameObject.AddComponent<ShipSkinMenuItem>();
+            skinItem.item = skin;
+            skinItem.isOwned = Text("Owned", skin.transform, "已拥有").gameObject;
+            skinItem.isActive = Text("Active", skin.transform, "使用中").gameObject;
+
             var manager = menu.gameObject.AddComponent<ShipStoreManager>();
-            manager.activeStartButton = Button("ConfirmButton", menu.transform, () => manager.OnShopExitConfirmed()).gameObject;
+            // Confirming makes the centred ship (when bought) the active one and goes on to the worlds.
+            manager.activeStartButton = Button("ConfirmButton", menu.transform, () =>
+            {
+                manager.OnShopExitConfirmed();
+                manager.TryGoToWorldScreen(GameManager.ShipsInfo.activeShip);
+            }).gameObject;
             manager.inactiveStartButton = Ui<Image>("ConfirmButtonDisabled", menu.transform).gameObject;
             Back(menu, () => { manager.OnShopExit(); gm.LoadLastState(); menuSystem.GoBack(0.3f); });
+            UpgradeInfo(manager);
+        }
+
+        static void UpgradeInfo(ShipStoreManager manager)
+        {
+            var screen = Screen<UpgradeInfoScreen>("UpgradeInfoScreen");
+            Set(screen, "commentText", Text("Comment", screen.transform));
+            Set(screen, "upgradeName", Text("Name", screen.transform));
+            Set(screen, "spriteHolder", Ui<Image>("Icon", screen.transform));
+            Button("OkButton", screen.transform, () => manager.OnUpgradeInfoScreenClick());
         }
 
         static UpgradeDefinition UpgradeDefinition(UpgradeEnum type, string name, string comment)
@@ -611,15 +698,16 @@ namespace Example
             var item = Ui("ShipItem", null);
             var visual = item.AddComponent<ShipStoreVisual>();
             var interaction = item.AddComponent<ShipStoreInteraction>();
-            visual.upgradeHolder = Ui("Upgrades", item.transform).GetComponent<RectTransform>();
             visual.iconIamge = Ui<Image>("Icon", item.transform);
-            visual.nameText = Text("Name", item.transform);
-            visual.priceText = Text("Price", item.transform);
             visual.upgradeAnimation = Animation("UpgradeAnimation", item.transform);
             visual.nameAnimation = Animation("NameAnimation", item.transform);
             visual.priceAnimation = Animation("PriceAnimation", item.transform);
             visual.buyAnimation = Animation("BuyAnimation", item.transform);
-            visual.butButton = Button("BuyButton", visual.buyAnimation.animateStuff, () => interaction.BuyWithCoins());
+            visual.nameText = Text("Name", visual.nameAnimation.animateStuff);
+            visual.priceText = Text("Price", visual.priceAnimation.animateStuff);
+            // Only the centred ship shows its upgrades and its buy button.
+            visual.upgradeHolder = Ui("Upgrades", visual.upgradeAnimation.animateStuff).GetComponent<RectTransform>();
+            visual.butButton = Button("BuyButton", visual.buyAnimation.animateStuff, interaction, "BuyWithCoins");
             visual.buyButtonImage = visual.butButton.gameObject;
             visual.buyNormalSprite = Sprite("BuyNormal");
             visual.buyGraySprite = Sprite("BuyGray");
@@ -661,8 +749,8 @@ namespace Example
             visual.iconImage = Ui<Image>("Icon", item.transform);
             visual.nameText = Text("Name", item.transform);
             visual.upgradeDefinitionContainer = container;
-            Button("BuyUpgradeButton", item.transform, () => interaction.BuyUpgradeWithCoins());
-            Button("InfoButton", item.transform, () => interaction.InfoPopUp());
+            Button("BuyUpgradeButton", item.transform, interaction, "BuyUpgradeWithCoins");
+            Button("InfoButton", item.transform, interaction, "InfoPopUp");
             return UnityHost.Prefab(item);
         }
 
@@ -673,6 +761,8 @@ namespace Example
             var menu = Screen<WorldMenu>("WorldMenu");
             var scrollObject = Ui("Scroll", menu.transform);
             var scrollRect = scrollObject.AddComponent<ScrollRect>();
+            var scrollable = scrollObject.AddComponent<ButtonScrollableAxisX>();
+            scrollable.tolerateDistance = 20f;
             var holder = Ui("Holder", scrollObject.transform);
             scrollRect.content = holder.GetComponent<RectTransform>();
             var names = new[] { "CUBUS", "DESERTUM", "SPHAERA" };
@@ -681,19 +771,23 @@ namespace Example
                 var item = Ui("World" + world, holder.transform);
                 item.tag = "ScrollItem";
                 item.transform.localPosition = new Vector3((world - 1) * 400f, 0f, 0f);
+                item.AddComponent<Image>();
+                Button button = item.AddComponent<Button>();
+                button.onClick.AddListener(() => { scrollable.StartDrag(); scrollable.EndDrag(); });
                 var interaction = item.AddComponent<WorldItemInteraction>();
                 interaction.worldID = world;
                 interaction.name = names[world - 1];
-                interaction.distanceToWin = world == 1 ? 0 : world == 2 ? 1000 : 2000;
+                interaction.distanceToWin = world == 1 ? 0 : world == 2 ? 200 : 400;
                 interaction.worldNameText = Text("Name", item.transform);
                 interaction.worldRecordText = Text("Record", item.transform);
-                interaction.lockImageObject = Ui("Lock", item.transform);
+                interaction.lockImageObject = Text("Lock", item.transform, "未解锁").gameObject;
                 var visual = item.AddComponent<WorldItemVisual>();
                 visual.notSelectedList = new List<RectTransform> { Ui("NotSelected", item.transform).GetComponent<RectTransform>() };
                 visual.notBoughtList = new List<RectTransform> { Ui("NotBought", item.transform).GetComponent<RectTransform>() };
                 visual.affordableList = new List<RectTransform> { Ui("Affordable", item.transform).GetComponent<RectTransform>() };
                 visual.notAffordableList = new List<RectTransform> { Ui("NotAffordable", item.transform).GetComponent<RectTransform>() };
             }
+            scrollObject.AddComponent<ScrollPanelButtonScript>();
             var shopScroll = scrollObject.AddComponent<ShopScroll>();
             shopScroll.snapPoint = Ui("SnapPoint", menu.transform).GetComponent<RectTransform>();
             shopScroll.zoomDistance = 400f;
@@ -739,6 +833,8 @@ namespace Example
             Text("RecordMeters", menu.transform);
             var rateMe = menu.gameObject.AddComponent<RateMe>();
             rateMe.gameManager = gm;
+            // The store badge is the App Store's; it goes on this Android build.
+            Ui<Image>("AppStoreBadge", menu.transform).gameObject.AddComponent<IOSGraphicsDeactivate>().m_destroyGameObject = true;
             Button("RateButton", menu.transform, () => rateMe.RateMeButtonClicked());
             Back(menu, () => rateMe.CloseButtonClicked()).name = "CloseButton";
         }

@@ -12,4 +12,13 @@ public static class CommonMethods
     {
         return SystemInfo.deviceUniqueIdentifier;
     }
+
+    /// <summary>
+    /// An iPhone with the tall screen of the iPhone X (about 19.5 by 9).
+    /// </summary>
+    public static bool IsiPhoneX()
+    {
+        float ratio = (float)Mathf.Max(Screen.width, Screen.height) / Mathf.Min(Screen.width, Screen.height);
+        return Application.platform == RuntimePlatform.IPhonePlayer && ratio > 2.1f;
+    }
 }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class OneOfButtonsGroup : MonoBehaviour {
     private enum buttonState { on, off }
-    private enum buttonType { steering }
+    private enum buttonType { Steering }
 	private int NOT_IN_PREFS = -1;
 
     [SerializeField]
@@ -26,8 +26,8 @@ public class OneOfButtonsGroup : MonoBehaviour {
 
     private int state {
         // -1 means no choice has been stored yet.
-        get { return PlayerPrefs.GetInt(type.ToString(), NOT_IN_PREFS); }
-        set { PlayerPrefs.SetInt(type.ToString(), value); }
+        get { return (int)PlayerPrefs.GetFloat(type.ToString(), NOT_IN_PREFS); }
+        set { PlayerPrefs.SetFloat(type.ToString(), value); }
     }
 
     public void OnEnable() {

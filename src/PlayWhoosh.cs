@@ -6,7 +6,7 @@ public class PlayWhoosh : MonoBehaviour {
 	{
 		if (!SoundManager.sfxTurnedOff && other.tag == "ObstacleCollider")
 		{	
-			GetComponent<AudioSource>().PlayOneShot(GetComponent<AudioSource>().clip, PlayerPrefs.GetInt("SoundVolume"));
+			GetComponent<AudioSource>().PlayOneShot(GetComponent<AudioSource>().clip, PlayerPrefs.GetFloat("SoundVolume"));
 		}
 		// Vibrates on every trigger entry, even when sound is off or the collider is not an
 		// obstacle.
