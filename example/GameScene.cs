@@ -463,7 +463,7 @@ namespace Example
             hud.newRecordBadge = badge.gameObject;
             Set(badge.gameObject.AddComponent<GraphicObjectsFader>(), "images_textsToFade", new MaskableGraphic[] { badge });
             hud.newRecordBadge.SetActive(false);
-            hudPadMenu = hud.gameObject.AddComponent<PadMenu>();
+            hudPadMenu = PadScene.Add(hud, PadMenu.MenuType.Game, pad, ControllerButtons.PAUSE, pauseButton);
 
             var slider = Slider("EnergySlider", hud.transform);
             var energySlider = slider.gameObject.AddComponent<EnergySlider>();
@@ -482,12 +482,13 @@ namespace Example
             play.gameObject.AddComponent<RatioMover>().offset4_3 = new Vector2(0f, -40f);
             var store = Button("StoreButton", menu.transform, () => gm.OnShowStorePressed());
             store.gameObject.AddComponent<ShipStoreInfo>().objectsToActivate = new[] { Text("NewBadge", store.transform, "新!").gameObject };
-            Button("WorldsButton", menu.transform, () => gm.OnShowWorldSelectionPressed());
-            Button("OptionsButton", menu.transform, () => gm.OnShowOptionsPressed());
-            Button("ShopButton", menu.transform, () => gm.OnShowPremiumShop());
-            Button("RankingButton", menu.transform, () => gm.OnShowRankingPressed());
-            Button("AchievementsButton", menu.transform, () => gm.OnShowAchievementPressed());
-            Button("CloudButton", menu.transform, () => gm.OnShowCloudOptionsPressed());
+            var worlds = Button("WorldsButton", menu.transform, () => gm.OnShowWorldSelectionPressed());
+            var options = Button("OptionsButton", menu.transform, () => gm.OnShowOptionsPressed());
+            var shop = Button("ShopButton", menu.transform, () => gm.OnShowPremiumShop());
+            var ranking = Button("RankingButton", menu.transform, () => gm.OnShowRankingPressed());
+            var achievements = Button("AchievementsButton", menu.transform, () => gm.OnShowAchievementPressed());
+            var cloud = Button("CloudButton", menu.transform, () => gm.OnShowCloudOptionsPressed());
+            PadScene.Add(menu, PadMenu.MenuType.MainMenu, pad, ControllerButtons.BUTA, play, store, worlds, options, shop, ranking, achievements, cloud);
             RemoteConfigScene.AddToGameScene(canvas, menu.transform);
         }
 
@@ -503,6 +504,10 @@ namespace Example
             counting.hudPadMenu = hudPadMenu;
             counting.pauseButton = pauseButton.gameObject;
             counting.background = background.gameObject;
+            var pauseMenu = PadScene.Add(menu, PadMenu.MenuType.PauseMenu, pad, ControllerButtons.BUTA, resume, exit);
+            var exitGuard = exit.gameObject.AddComponent<ExitButtonDeactivator>();
+            exitGuard.pausePadMenu = pauseMenu;
+            exitGuard.padController = pad;
         }
 
         static void RestartMenu()
@@ -521,6 +526,7 @@ namespace Example
             coins.verticalSpeedOverlifeTime = Curve(0f, 1f, 1f, -1f);
             coins.gameObject.SetActive(false);
             menu.backButton = Button("MenuButton", menu.transform, () => gm.OnShowMainMenu());
+            PadScene.Add(menu, PadMenu.MenuType.RestartMenu, pad, ControllerButtons.BUTA, restart, menu.backButton);
         }
 
         static void LoadingScreen()
@@ -539,10 +545,11 @@ namespace Example
             chance.gameManager = gm;
             chance.slider = Slider("Timer", menu.transform);
             Text("Question", menu.transform, "观看广告继续?");
-            Button("AdButton", menu.transform, () => chance.AdButtonClicked());
+            var ad = Button("AdButton", menu.transform, () => chance.AdButtonClicked());
             var close = Back(menu, () => chance.CloseButtonClicked());
             close.name = "CloseButton";
             close.gameObject.AddComponent<ButtonActivator>().waitTime = 0.5f;
+            PadScene.Add(menu, PadMenu.MenuType.ContinueAdMenu, pad, ControllerButtons.BUTA, ad, close);
         }
 
         static void OptionsMenu()
@@ -559,21 +566,40 @@ namespace Example
             musicSlider = VolumeSlider(menu.transform, "Music", () => soundManager.Mute_UnmuteMusic());
             soundSlider = VolumeSlider(menu.transform, "Sound", () => soundManager.Mute_UnmuteSound());
 
-            var vibrations = Button("VibrationsButton", menu.transform, null).gameObject.AddComponent<GUIButtonPressedOptions>();
+            var vibrationsButton = Button("VibrationsButton", menu.transform, null);
+            var vibrations = vibrationsButton.gameObject.AddComponent<GUIButtonPressedOptions>();
             vibrations.buttonName = "Vibrations";
             vibrations.normalState = new List<GameObject> { Text("On", vibrations.transform, "震动: 开").gameObject };
             vibrations.turnOffState = new List<GameObject> { Text("Off", vibrations.transform, "震动: 关").gameObject };
             vibrations.pressedStateAfterNormal = new List<GameObject> { Ui("Pressed", vibrations.transform) };
             vibrations.pressedStateAfterOff = new List<GameObject> { Ui("PressedOff", vibrations.transform) };
 
-            SteeringButton(menu.transform, "TouchSteering", "触摸", PlayerInput.TOUCH_INPUT, true);
-            SteeringButton(menu.transform, "TiltSteering", "倾斜", PlayerInput.ACCELEROMATR_INPUT, false);
+            // The steering row: its two choices, and the steering setting as a toggle, which pad
+            // detection turns back to touch.
+            var steering = Ui("Steering", menu.transform);
+            var steeringToggle = steering.AddComponent<GUIButtonPressedOptions>();
+            steeringToggle.buttonName = "Steering";
+            steeringToggle.normalState = new List<GameObject>();
+            steeringToggle.turnOffState = new List<GameObject>();
+            steeringToggle.pressedStateAfterNormal = new List<GameObject>();
+            steeringToggle.pressedStateAfterOff = new List<GameObject>();
+            var touch = SteeringButton(steering.transform, "TouchSteering", "触摸", PlayerInput.TOUCH_INPUT, true);
+            var tilt = SteeringButton(steering.transform, "TiltSteering", "倾斜", PlayerInput.ACCELEROMATR_INPUT, false);
+            PadScene.AddDetector(canvas, pad, steering, vibrations);
 
             var language = menu.gameObject.AddComponent<LanguageManager>();
             language.language = Text("Language", menu.transform);
             AnalyticsScene.AddToGameScene(menu.transform);
-            Back(menu, () => menuSystem.GoBack(0.3f));
+            var back = Back(menu, () => menuSystem.GoBack(0.3f));
+            var optionsPad = PadScene.Add(menu, PadMenu.MenuType.OptionsMenu, pad, ControllerButtons.BUTA,
+                musicButton, soundButton, vibrationsButton, touch, tilt, back);
+            optionsPad.musicSlider = musicSlider;
+            optionsPad.soundSlider = soundSlider;
+            musicButton.GetComponent<PadButton>().button = PadButton.ButtonType.MusicToggle;
+            soundButton.GetComponent<PadButton>().button = PadButton.ButtonType.SoundToggle;
         }
+
+        static Button musicButton, soundButton;
 
         static SoundManager soundManager;
 
@@ -584,20 +610,22 @@ namespace Example
             slider.gameObject.AddComponent<SliderFillDeactivator>().turnOffValue = 0.05f;
             var visual = slider.gameObject.AddComponent<Button_SliderVisual>();
             var button = Button(channel + "Button", menu, mute);
+            if (channel == "Music") musicButton = button; else soundButton = button;
             Set(visual, "objectsInActiveState", new[] { Text("On", button.transform, channel + " on").gameObject });
             Set(visual, "objectsInDeactiveState", new[] { Text("Off", button.transform, channel + " off").gameObject });
             return slider;
         }
 
         /// <summary>One of the steering buttons: choosing it stores its steering type.</summary>
-        static void SteeringButton(Transform menu, string name, string label, int steering, bool onByDefault)
+        static Button SteeringButton(Transform menu, string name, string label, int steering, bool onByDefault)
         {
             var group = Ui(name, menu).AddComponent<OneOfButtonsGroup>();
-            Button("Button", group.transform, group.OnClick);
+            var button = Button("Button", group.transform, group.OnClick);
             Set(group, "valueWhenActive", steering);
             Set(group, "defaultState", Enum.Parse(typeof(OneOfButtonsGroup).GetNestedType("buttonState", System.Reflection.BindingFlags.NonPublic), onByDefault ? "on" : "off"));
             group.normalState = new List<GameObject> { Text("Chosen", group.transform, label + " ✓").gameObject };
             group.turnOffState = new List<GameObject> { Text("NotChosen", group.transform, label).gameObject };
+            return button;
         }
 
         static void ShipStore()
@@ -613,7 +641,7 @@ namespace Example
                 UpgradeDefinition(UpgradeEnum.Battery, "电池", "能量消耗更慢")
             });
 
-            var scroll = Ui("Scroll", menu.transform);
+            var scroll = Ui("ContentScroll", menu.transform);
             var content = Ui("Content", scroll.transform);
             var builder = Ui<ShipStoreBuildier>("ShipStoreBuildier", menu.transform);
             builder.shipStoreHolder = content.GetComponent<RectTransform>();
@@ -663,17 +691,28 @@ namespace Example
                 manager.TryGoToWorldScreen(GameManager.ShipsInfo.activeShip);
             }).gameObject;
             manager.inactiveStartButton = Ui<Image>("ConfirmButtonDisabled", menu.transform).gameObject;
-            Back(menu, () => { manager.OnShopExit(); gm.LoadLastState(); menuSystem.GoBack(0.3f); });
-            UpgradeInfo(manager);
+            var back = Back(menu, () => { manager.OnShopExit(); gm.LoadLastState(); menuSystem.GoBack(0.3f); });
+            var hint = UpgradeInfo(manager);
+
+            var storePad = menu.gameObject.AddComponent<PadMenuShipStore>();
+            storePad.ssm = manager;
+            storePad.padController = pad;
+            storePad.hintMenu = hint;
+            storePad.buttons = new GameObject[0];
+            PadScene.StoreButton(manager.activeStartButton.GetComponent<Button>(), 1);
+            PadScene.StoreButton(back, 2);
+            PadScene.StoreButton(Button("ShopButton", menu.transform, () => gm.OnShowPremiumShop()), 3);
         }
 
-        static void UpgradeInfo(ShipStoreManager manager)
+        static MenuScreen UpgradeInfo(ShipStoreManager manager)
         {
             var screen = Screen<UpgradeInfoScreen>("UpgradeInfoScreen");
             Set(screen, "commentText", Text("Comment", screen.transform));
             Set(screen, "upgradeName", Text("Name", screen.transform));
             Set(screen, "spriteHolder", Ui<Image>("Icon", screen.transform));
-            Button("OkButton", screen.transform, () => manager.OnUpgradeInfoScreenClick());
+            var ok = Button("OkButton", screen.transform, () => manager.OnUpgradeInfoScreenClick());
+            PadScene.Add(screen, PadMenu.MenuType.UpgradeInfoMenu, pad, ControllerButtons.BUTA, ok);
+            return screen;
         }
 
         static UpgradeDefinition UpgradeDefinition(UpgradeEnum type, string name, string comment)
@@ -708,6 +747,7 @@ namespace Example
             // Only the centred ship shows its upgrades and its buy button.
             visual.upgradeHolder = Ui("Upgrades", visual.upgradeAnimation.animateStuff).GetComponent<RectTransform>();
             visual.butButton = Button("BuyButton", visual.buyAnimation.animateStuff, interaction, "BuyWithCoins");
+            PadScene.StoreButton(visual.butButton, 4);
             visual.buyButtonImage = visual.butButton.gameObject;
             visual.buyNormalSprite = Sprite("BuyNormal");
             visual.buyGraySprite = Sprite("BuyGray");
@@ -744,13 +784,13 @@ namespace Example
             visual.progressBar = bar;
             visual.priceText = Text("Price", item.transform);
             visual.plusImage = Ui<Image>("Plus", item.transform);
-            visual.plusActiveSprite = Sprite("PlusActive");
+            visual.plusActiveSprite = Sprite("store_shipSkil_buyButton");
             visual.plusGraySprite = Sprite("PlusGray");
             visual.iconImage = Ui<Image>("Icon", item.transform);
             visual.nameText = Text("Name", item.transform);
             visual.upgradeDefinitionContainer = container;
-            Button("BuyUpgradeButton", item.transform, interaction, "BuyUpgradeWithCoins");
-            Button("InfoButton", item.transform, interaction, "InfoPopUp");
+            PadScene.StoreButton(Button("BuyUpgradeButton", item.transform, interaction, "BuyUpgradeWithCoins"), 5, visual.plusImage);
+            PadScene.StoreButton(Button("ButtonInfo", item.transform, interaction, "InfoPopUp"), 6, visual.plusImage);
             return UnityHost.Prefab(item);
         }
 
@@ -801,6 +841,7 @@ namespace Example
             select.playButtonNormalSprite = Sprite("Play");
             select.playButtonDisabledSprite = Sprite("BTN_03_bw");
             var buy = Ui<BuyButtonsVisual>("BuyButtons", menu.transform);
+            buyButtons = buy;
             buy.coinPriceText = Text("CoinPrice", buy.transform);
             buy.dollarPriceText = Text("DollarPrice", buy.transform);
             buy.distanceText = Text("Distance", buy.transform);
@@ -809,8 +850,18 @@ namespace Example
             buy.buyCoinsImage = buy.buyCoinsButton.GetComponent<Image>();
             buy.normalBuyCoins = Sprite("BuyCoins");
             buy.disabledBuyCoins = Sprite("BuyCoinsDisabled");
-            Back(menu, () => gm.OnShowMainMenu());
+            var back = Back(menu, () => gm.OnShowMainMenu());
+            // The pad menu reads the buy buttons' world, so it goes after them.
+            var worldPad = PadScene.Add(Ui("Pad", menu.transform).transform, PadMenu.MenuType.WorldMenu, pad, ControllerButtons.BUTA, start, buy.buyCoinsButton, back);
+            start.GetComponent<PadButton>().button = PadButton.ButtonType.WorldButton;
+            // Start leads right to buying the world, and down to back, which also leads right to it.
+            PadButton startPad = start.GetComponent<PadButton>(), buyPad = buy.buyCoinsButton.GetComponent<PadButton>(), backPad = back.GetComponent<PadButton>();
+            worldPad.Buttons[0].PBArray = new[] { null, buyPad, backPad, null };
+            worldPad.Buttons[1].PBArray = new[] { null, null, null, startPad };
+            worldPad.Buttons[2].PBArray = new[] { startPad, buyPad, null, null };
         }
+
+        static BuyButtonsVisual buyButtons;
 
         static void PremiumShop()
         {

@@ -130,10 +130,6 @@ public class PadMenu : MonoBehaviour
 							this.Selected = this.Buttons[this.Selected.buttonId].PBArray[2];
 						}
 					}
-					else
-					{
-						this.Selected = this.Buttons[this.Selected.buttonId].PBArray[2];
-					}
 				}
 			}
 		}
