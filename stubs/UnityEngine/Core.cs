@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float fixedTime { get; private set; }
-		public static float timeSinceLevelLoad { get { return s_Time; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt)
@@ -55,16 +54,13 @@ namespace UnityEngine
 	public static partial class Debug
 	{
 		internal static TextWriter s_Out = Console.Out;
-		public static bool isDebugBuild { get { return false; } }
 
 		public static void Log(object message) { Write("", message); }
 		public static void Log(object message, Object context) { Write("", message); }
-		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogError(object message, Object context) { Write("Error: ", message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
 
 		public static void LogException(Exception exception)
 		{
@@ -78,8 +74,6 @@ namespace UnityEngine
 			lock (s_Out) s_Out.WriteLine(prefix + (message == null ? "Null" : message.ToString()));
 		}
 
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
@@ -95,14 +89,11 @@ namespace UnityEngine
 
 		public static string persistentDataPath { get { return s_DataPath; } }
 		public static RuntimePlatform platform { get { return s_Platform; } }
-		public static bool isEditor { get { return s_Platform == RuntimePlatform.WindowsEditor || s_Platform == RuntimePlatform.OSXEditor || s_Platform == RuntimePlatform.LinuxEditor; } }
-		public static bool isMobilePlatform { get { return s_Platform == RuntimePlatform.Android || s_Platform == RuntimePlatform.IPhonePlayer; } }
 		public static bool isPlaying { get { return true; } }
 		public static string version = "1.0";
 		public static string identifier = "com.game.racer";
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int targetFrameRate = -1;
 
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); UnityHost.OpenedUrls.Add(url); }
 
@@ -116,8 +107,6 @@ namespace UnityEngine
 		public int refreshRate;
 	}
 
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-
 	public static partial class Screen
 	{
 		internal static int s_Width = 1920, s_Height = 1080;
@@ -125,14 +114,6 @@ namespace UnityEngine
 		public static int height { get { return s_Height; } }
 		public static float dpi = 320f;
 		public static Resolution currentResolution { get { return new Resolution { width = s_Width, height = s_Height, refreshRate = 60 }; } }
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout;
-	}
-
-	public static partial class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -38,7 +38,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call) { m_Calls.Add(call); }
 		public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
 		public void RemoveAllListeners() { m_Calls.Clear(); }
-		public int GetListenerCount() { return m_Calls.Count; }
 
 		public void Invoke()
 		{

@@ -171,7 +171,6 @@ namespace UnityEngine
 			return FindGameObjectsWithTag(tag).FirstOrDefault();
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{

@@ -42,7 +42,6 @@ namespace UnityEngine
 		public static bool touchPressureSupported { get { return false; } }
 		public static Touch[] touches { get { return s_Touches.ToArray(); } }
 		public static int touchCount { get { return s_Touches.Count; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }

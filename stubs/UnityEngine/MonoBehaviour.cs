@@ -56,7 +56,6 @@ namespace UnityEngine
 				if (c.m_Owner == this && c.m_Name == methodName) c.m_Done = true;
 		}
 
-		public void StopAllCoroutines() { Runtime.StopCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
 

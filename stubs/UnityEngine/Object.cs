@@ -23,7 +23,6 @@ namespace UnityEngine
 			set { m_Name = value; }
 		}
 
-		public int GetInstanceID() { return m_InstanceID; }
 
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
@@ -113,12 +112,6 @@ namespace UnityEngine
 		{
 			if (IsNull(obj)) return;
 			Runtime.QueueDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj)) return;
-			Runtime.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)

@@ -49,7 +49,6 @@ namespace UnityEngine
 	public partial class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public bool useGravity = true;
 		public Vector3 velocity;
 	}
 }

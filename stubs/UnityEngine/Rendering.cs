@@ -6,15 +6,12 @@ namespace UnityEngine
 
 	public partial class Canvas : Behaviour
 	{
-		public float scaleFactor = 1f;
-		public int sortingOrder;
 	}
 
 	public partial class CanvasGroup : Component
 	{
 		public float alpha = 1f;
 		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 
 	public partial class Camera : Behaviour
@@ -37,7 +34,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material material = new Material();
-		public Material sharedMaterial;
 
 		/// <summary>No mesh here: a unit box at the object's position and scale.</summary>
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
@@ -45,17 +41,10 @@ namespace UnityEngine
 
 	public partial class MeshRenderer : Renderer { }
 
-	public partial class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1f;
-	}
-
 	public static partial class RenderSettings
 	{
 		public static float fogEndDistance = 300f;
 		public static Color fogColor = Color.gray;
-		public static Material skybox;
 	}
 
 	public partial class AudioClip : Object
@@ -78,7 +67,6 @@ namespace UnityEngine
 		public void Play() { m_Playing = clip != null; time = 0f; }
 		public void Stop() { m_Playing = false; time = 0f; }
 		public void Pause() { m_Playing = false; }
-		public void UnPause() { m_Playing = clip != null; }
 		public void PlayOneShot(AudioClip oneShot) { }
 		public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
 	}
@@ -116,7 +104,6 @@ namespace UnityEngine
 		public void Stop() { m_Playing = false; }
 		public void Pause() { m_Playing = false; }
 		public void Clear() { }
-		public void Emit(int count) { }
 	}
 
 	public static partial class Handheld

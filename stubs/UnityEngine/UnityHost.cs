@@ -80,13 +80,6 @@ namespace UnityEngine
 			PlayerPrefs.Save();
 		}
 
-		public static void SetScreen(int width, int height, float dpi)
-		{
-			Screen.s_Width = width;
-			Screen.s_Height = height;
-			Screen.dpi = dpi;
-		}
-
 		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
 
 		public static void SetAxis(string axis, float value) { Input.s_Axes[axis] = value; }

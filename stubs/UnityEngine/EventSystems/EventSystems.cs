@@ -11,7 +11,6 @@ namespace UnityEngine.EventSystems
 
 	public partial class BaseEventData
 	{
-		public GameObject selectedObject;
 	}
 
 	public partial class PointerEventData : BaseEventData
@@ -20,9 +19,7 @@ namespace UnityEngine.EventSystems
 
 		public Vector2 position;
 		public Vector2 delta;
-		public Vector2 pressPosition;
 		public InputButton button;
-		public int pointerId;
 		public GameObject pointerPress;
 	}
 

@@ -32,7 +32,6 @@ namespace UnityEngine.Networking
 	public partial class UnityWebRequestAsyncOperation : AsyncOperation
 	{
 		internal UnityWebRequest m_Request;
-		public UnityWebRequest webRequest { get { return m_Request; } }
 		public override bool isDone { get { return m_Request.isDone; } }
 	}
 
@@ -69,7 +68,6 @@ namespace UnityEngine.Networking
 		public long responseCode { get; private set; }
 		public string error { get; private set; }
 		public bool isNetworkError { get; private set; }
-		public bool isHttpError { get { return responseCode >= 400; } }
 
 		public void SetRequestHeader(string name, string value) { m_Headers[name] = value; }
 

@@ -5,17 +5,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-	public partial struct Scene
-	{
-		public string name;
-	}
-
 	public static partial class SceneManager
 	{
 		internal static readonly Dictionary<string, Action> s_Builders = new Dictionary<string, Action>();
-		private static string s_Active = "";
 
-		public static Scene GetActiveScene() { return new Scene { name = s_Active }; }
 
 		public static void LoadScene(string sceneName)
 		{
@@ -25,7 +18,6 @@ namespace UnityEngine.SceneManagement
 				Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
 				return;
 			}
-			s_Active = sceneName;
 			Runtime.UnloadScene();
 			Runtime.Load(build);
 		}

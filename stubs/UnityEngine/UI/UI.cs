@@ -11,12 +11,10 @@ namespace UnityEngine.UI
 		public bool raycastTarget = true;
 		public Material material;
 
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
 	}
 
 	public partial class MaskableGraphic : Graphic
 	{
-		public bool maskable = true;
 	}
 
 	public partial class Text : MaskableGraphic
@@ -30,18 +28,10 @@ namespace UnityEngine.UI
 	public partial class Image : MaskableGraphic
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
 		public Sprite sprite;
 		public Type type;
-		public FillMethod fillMethod;
 		public float fillAmount = 1f;
-		public bool preserveAspect;
-	}
-
-	public partial class RawImage : MaskableGraphic
-	{
-		public Texture texture;
 	}
 
 	public partial class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
@@ -86,7 +76,6 @@ namespace UnityEngine.UI
 		public float maxValue = 1f;
 		public bool wholeNumbers;
 		public RectTransform fillRect;
-		public RectTransform handleRect;
 		public SliderEvent onValueChanged = new SliderEvent();
 		private float m_Value;
 
@@ -102,27 +91,16 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public float normalizedValue
-		{
-			get { return Mathf.InverseLerp(minValue, maxValue, m_Value); }
-			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-		}
 	}
 
 	public partial class ScrollRect : UIBehaviour
 	{
 		public RectTransform content;
-		public bool horizontal = true;
-		public bool vertical = true;
 		public Vector2 velocity;
-		public float horizontalNormalizedPosition;
-		public float verticalNormalizedPosition;
 
-		public void StopMovement() { velocity = Vector2.zero; }
 	}
 
 	public partial class CanvasScaler : UIBehaviour
 	{
-		public Vector2 referenceResolution = new Vector2(800f, 600f);
 	}
 }
