@@ -54,7 +54,7 @@ namespace Example
 
         static void Services()
         {
-            var adapter = Go("RankingCloudAdapter").AddComponent<RankingCloudAdapter>();
+            ServicesScene.AddAdapter();
         }
 
         static PlayerControl Player()
@@ -298,8 +298,10 @@ namespace Example
                     sway.motionCurve = Curve(0f, 0f, 200f, 1f);
                     sway.rotationSpeedScaler = new Vector3(0f, 0f, 20f);
                 }
-                Go("CoinPoint", block.transform, new Vector3(0f, 6f, -20f)).AddComponent<PowerupSpawnPoint>();
-                Go("CoinPoint", block.transform, new Vector3(0f, 6f, 30f)).AddComponent<PowerupSpawnPoint>();
+                // The coins lie after the obstacles, so that their short invincibility does not
+                // carry the ship through the next block's wall.
+                Go("CoinPoint", block.transform, new Vector3(0f, 6f, 15f)).AddComponent<PowerupSpawnPoint>();
+                Go("CoinPoint", block.transform, new Vector3(0f, 6f, 35f)).AddComponent<PowerupSpawnPoint>();
                 var energyPoint = Go("EnergyPoint", block.transform, new Vector3(0f, 6f, -40f));
                 energyPoint.AddComponent<PowerupSpawnPoint>().spawnEnergy = true;
                 energyPoint.AddComponent<EnergySpawnPoint>();
@@ -325,7 +327,7 @@ namespace Example
             var coin = Pickup("Coin", UpgradeEnum.Coins).AddComponent<InsensivityBonus>();
             coin.infoText = "硬币";
             coin.creditBonus = 1;
-            coin.insensivityTime = 0.5f;
+            coin.insensivityTime = 0.2f;
             coin.fadeInTime = 0.1f;
             bank.CreditPrefab = coin.transform.parent.gameObject;
             var multiplier = Pickup("DoubleCredits", UpgradeEnum.Multiplier).AddComponent<DoubleCredits>();
@@ -433,6 +435,7 @@ namespace Example
             var popup = Ui<InfoPopup>("InfoPopup", canvas);
             popup.messageText = Text("Message", popup.transform);
             popup.messageText.gameObject.SetActive(false);
+            ServicesScene.AddToGameScene(gm, canvas);
         }
 
         static T Screen<T>(string name) where T : MenuScreen

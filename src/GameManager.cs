@@ -915,11 +915,17 @@ public class GameManager : MonoBehaviour
 
             // A record only ever rises. TotalDistance is truncated to int, so for example 1234.9
             // is stored as 1234.
-            if (levelManager.TotalDistance > info.record)       // If new record!
+            bool isNewRecord = levelManager.TotalDistance > info.record;
+            if (isNewRecord)       // If new record!
             {
                 info.record = (int)levelManager.TotalDistance;
                 SaveWorldsInfo();
+                googlePlayRankingManager.RefreshRanking(SelectedWorldID, info.record);
+                GlobalRecordAchievement(info.record);
             }
+            UnlockAchievementWonWorld(SelectedWorldID);
+            SumDistanceAchievement();
+            coinAchievements(creditsThisRace);
             //===================2.28修改部分==================================
             if(!RateMeLikeMe.Instance.IShowRateMe)       // == Lo movi debajo de la lvl del total, en invoco, por problemas de pantalla negra en animacion, esto es el mismo show
             {

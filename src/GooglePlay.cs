@@ -293,6 +293,7 @@ public class GooglePlay : PlayQueueCommand, IRanking
 		GooglePlayManager.ActionLeaderboardsLoaded += OnPlayerScoreUpdated;
 
         GooglePlayManager.ActionAchievementsLoaded += OnAchievementLoaded;
+        GooglePlayManager.ActionAchievementUpdated += OnAchievementUpdated;
 
 		GooglePlayManager.ActionScoresListLoaded += OnPlayerScoreUpdated;
 	}
@@ -307,6 +308,7 @@ public class GooglePlay : PlayQueueCommand, IRanking
 		GooglePlayManager.ActionLeaderboardsLoaded -= OnPlayerScoreUpdated;
 
         GooglePlayManager.ActionAchievementsLoaded -= OnAchievementLoaded;
+        GooglePlayManager.ActionAchievementUpdated -= OnAchievementUpdated;
 
         GooglePlayManager.ActionScoresListLoaded -= OnPlayerScoreUpdated;
 	}
@@ -419,7 +421,7 @@ public class GooglePlay : PlayQueueCommand, IRanking
 
     void OnAchievementUpdated(GP_AchievementResult gpResult)
     {
-		SendMessage("OnAchievementsUpdated");
+		SendMessage("CheckAchievementNeedReveal");
 	}
 
     void OnAchievementLoaded(GooglePlayResult googlePlayResult)

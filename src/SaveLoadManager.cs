@@ -274,7 +274,8 @@ public class SaveLoadManager : Singleton<SaveLoadManager>{
 	private void ReceivedResultScreeWillShow()
 	{
 		Debug.Log("skdfjskldjfsdf");
-		// Saves each time the result screen is about to appear.
-		PrepareDataAndSave();
+		// Saves each time the result screen is about to appear, on the next frame: GameManager
+		// raises this just before GameOver commits the race's credits and record.
+		Invoke("PrepareDataAndSave", 0f);
 	}
 }

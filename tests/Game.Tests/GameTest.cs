@@ -35,6 +35,16 @@ public abstract class GameTest : IDisposable
             Commands.Run(command);
     }
 
+    /// <summary>Runs frames until the condition holds, failing after the given game time.</summary>
+    protected void WaitUntil(Func<bool> condition, float seconds = 120f)
+    {
+        for (float waited = 0f; !condition(); waited += 0.5f)
+        {
+            Assert.True(waited < seconds, "timed out");
+            Run("wait 0.5");
+        }
+    }
+
     protected static MenuScreen Screen(string name)
     {
         return GameManager.MenuSystem.GetScreen(name);

@@ -24,8 +24,7 @@ public class RaceEndTests : GameTest
         Start();
         GameManager.TotalCredits = 10;
         Run("click PlayButton");
-        while (GameManager.CurrentState != GameManager.GameState.Dead)
-            Run("wait 0.5");
+        WaitUntil(() => GameManager.CurrentState == GameManager.GameState.Dead);
         int raceCredits = GameManager.CreditsThisRace;
         float distance = GameManager.LevelManager.TotalDistance;
         Run("wait 1.5");
@@ -45,8 +44,7 @@ public class RaceEndTests : GameTest
         Start();
         GameManager.WorldsInfo.GetWorldItemInfo(1).record = 500;
         Run("click PlayButton");
-        while (GameManager.CurrentState == GameManager.GameState.Playing || GameManager.CurrentState == GameManager.GameState.Init)
-            Run("wait 0.5");
+        WaitUntil(() => GameManager.CurrentState != GameManager.GameState.Playing && GameManager.CurrentState != GameManager.GameState.Init);
         Assert.True(IsUp("ContinueAdMenu"));
         float crashZ = GameManager.Player.transform.position.z;
 
@@ -66,8 +64,7 @@ public class RaceEndTests : GameTest
     {
         Start();
         RaceInSideLane();
-        while (PowerupManager.GetCreditMultiplier() > 1f)
-            Run("wait 1");
+        WaitUntil(() => PowerupManager.GetCreditMultiplier() == 1f);
         int credits = GameManager.CreditsThisRace;
 
         PickupAhead(UpgradeEnum.Coins);
@@ -96,8 +93,7 @@ public class RaceEndTests : GameTest
         Run("wait 5");
         Assert.True(energy.GetEnergyAmount() < before);
 
-        while (GameManager.CurrentState == GameManager.GameState.Playing)
-            Run("wait 1");
+        WaitUntil(() => GameManager.CurrentState != GameManager.GameState.Playing);
 
         Assert.True(energy.GetEnergyAmount() < 0f);
         Assert.True(GameManager.Player.GetComponent<PlayerCrash>().isCrashed);
