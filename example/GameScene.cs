@@ -530,6 +530,7 @@ namespace Example
             coins.gameObject.SetActive(false);
             menu.backButton = Button("MenuButton", menu.transform, () => gm.OnShowMainMenu());
             PadScene.Add(menu, PadMenu.MenuType.RestartMenu, pad, ControllerButtons.BUTA, restart, menu.backButton);
+            ShopScene.AddToRestartMenu(menu);
         }
 
         static void LoadingScreen()
@@ -870,6 +871,7 @@ namespace Example
         {
             var menu = Screen<MenuScreen>("PremiumShop");
             Back(menu, () => menuSystem.GoBack(0.3f));
+            ShopScene.FillPremiumShop(menu);
         }
 
         static void PrizeMachineMenu()

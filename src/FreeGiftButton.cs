@@ -132,11 +132,11 @@ public class FreeGiftButton : IsReadyAble
 
     void reward()
     {
+        // takenGift is set first: the prize machine's screen hides this one, and OnDisable then
+        // chooses the next wait from the taken-gift timing.
+        takenGift = true;
         GivePrize(coinReward);
         button.enabled = false;
-        takenGift = true;
-        // Deactivating runs OnDisable with takenGift set, so the next wait uses the taken-gift
-        // timing.
         gameObject.SetActive(false);
     }
 

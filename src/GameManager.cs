@@ -926,6 +926,7 @@ public class GameManager : MonoBehaviour
             UnlockAchievementWonWorld(SelectedWorldID);
             SumDistanceAchievement();
             coinAchievements(creditsThisRace);
+            RateMeLikeMe.Instance.TryShowRateMePopup((int)levelManager.TotalDistance, isNewRecord);
             //===================2.28修改部分==================================
             if(!RateMeLikeMe.Instance.IShowRateMe)       // == Lo movi debajo de la lvl del total, en invoco, por problemas de pantalla negra en animacion, esto es el mismo show
             {

@@ -24,7 +24,6 @@ public class LevelSection : MonoBehaviour
     public void Reset()
     {
         rowsStarted = 0;
-        rowBlock = null;
     }
 
     /// <summary>
@@ -36,7 +35,7 @@ public class LevelSection : MonoBehaviour
         if (rowsStarted == 0)
             SendMessage("OnSectionStarted", SendMessageOptions.DontRequireReceiver);
         rowsStarted++;
-        if (rowBlock == null || Random.value < blockChangeChance)
+        if (rowsStarted == 1 || Random.value < blockChangeChance)
             rowBlock = blockPrefabs[Random.Range(0, blockPrefabs.Length)].GetComponent<BlockDetails>();
     }
 

@@ -4,11 +4,16 @@ using UnityEngine.UI;
 public class PremiumShop : MonoBehaviour
 {
 	/// <summary>
+	/// A purchase's or restore's result from storeManager opens its popup and shows the balance.
 	/// Pack labels are read from productDatabase once. Later changes to the amounts are not shown
 	/// until the object is recreated.
 	/// </summary>
 	private void Awake()
 	{
+		this.storeManager.OnPurchaseSuccessfulEvent += info => this.ShopPopup(PremiumShop.PremiumShopPopups.Successful);
+		this.storeManager.OnPurchaseCancelledEvent += message => this.ShopPopup(PremiumShop.PremiumShopPopups.Cancel);
+		this.storeManager.OnRestoreTransactionsFailedEvent += error => this.ShopPopup(PremiumShop.PremiumShopPopups.Error);
+		this.storeManager.OnRestoreTransactionsFinishedEvent += this.Refresh;
 		this.littlePackText.text = this.productDatabase.getCoinsAmount(ProductDatabase.CoinsPackagesEnum.Coins_Pack_1).ToString();
 		this.mediumPackText.text = this.productDatabase.getCoinsAmount(ProductDatabase.CoinsPackagesEnum.Coins_Pack_2).ToString();
 		this.bigPackText.text = this.productDatabase.getCoinsAmount(ProductDatabase.CoinsPackagesEnum.Coins_Pack_3).ToString();
@@ -49,6 +54,9 @@ public class PremiumShop : MonoBehaviour
 
 	[SerializeField]
 	private ProductDatabase productDatabase;
+
+	[SerializeField]
+	private ProductStoreManager storeManager;
 
 	[SerializeField]
 	private GameObject errorPopup;

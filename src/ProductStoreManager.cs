@@ -48,6 +48,7 @@ public class ProductStoreManager : MonoBehaviour
 	private void Start()
 	{
         m_storeMethods = GetComponent(typeof(IStoresMethod)) as IStoresMethod;
+        ConnectToStore();
 	}
 	
 	#region General
@@ -161,6 +162,7 @@ public class ProductStoreManager : MonoBehaviour
 		if(coinPackItem != null)
 		{
 			ProductManager.instance.Coins += coinPackItem.amount;
+			ConsumeProduct(coinPackItem.storeId);
 			
 			didPurchase = true;
 		}

@@ -54,6 +54,7 @@ public class RateMeLikeMe : Singleton<RateMeLikeMe> {
 
     public void TryShowRateMePopup(int scores, bool isNewRecord)
     {
+        IShowRateMe = false;
         if (IsRateMeTime(scores,isNewRecord))
         {
            PlayerPrefs.SetInt("_ratedShowTimes", (PlayerPrefs.GetInt("_ratedShowTimes", 0) + 1));

@@ -210,7 +210,7 @@ public class TimeFromReboot : MonoBehaviour
 
 	private float getTimeFromLastReboot()
 	{
-		return 0f;
+		return Environment.TickCount64;
 	}
 
 	private float GetInMiliseconds(float inMinutes)
