@@ -17,9 +17,7 @@ public class ServicesTests : GameTest
     void Race()
     {
         Run("click PlayButton");
-        for (int i = 0; i < 60 && GameManager.CurrentState != GameManager.GameState.Dead; i++)
-            Run("wait 0.5");
-        Assert.Equal(GameManager.GameState.Dead, GameManager.CurrentState);
+        WaitUntil(() => GameManager.CurrentState == GameManager.GameState.Dead, 30f);
     }
 
     static Transform Find(string screen, string path)

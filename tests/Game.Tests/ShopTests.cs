@@ -16,13 +16,6 @@ public class ShopTests : GameTest
         Run("wait 1.5");
     }
 
-    /// <summary>Runs frames until the condition holds, for at most a minute.</summary>
-    void RunUntil(Func<bool> condition)
-    {
-        for (int i = 0; i < 120 && !condition(); i++)
-            Run("wait 0.5");
-    }
-
     static bool IsShown(string name)
     {
         return GameObject.Find(name) != null;
@@ -68,7 +61,7 @@ public class ShopTests : GameTest
     {
         Start();
         Run("click PlayButton");
-        RunUntil(() => GameManager.CurrentState == GameManager.GameState.Dead);
+        WaitUntil(() => GameManager.CurrentState == GameManager.GameState.Dead);
         PlayerPrefs.SetFloat("TimeToWaitFreeGift", 30 * 60000f);
         PlayerPrefs.SetFloat("NextFreeGiftTimeFreeGift", Environment.TickCount64 + 3000f);
         Run("wait 1.5");
@@ -115,7 +108,7 @@ public class ShopTests : GameTest
         GameManager.TotalSessionTimes = 40;
         RateMeLikeMe.Instance.m_minimumScores = 200f;      // flying straight crashes at 230 to 300 m
         Run("click PlayButton");
-        RunUntil(() => GameManager.CurrentState == GameManager.GameState.NoAds);
+        WaitUntil(() => GameManager.CurrentState == GameManager.GameState.NoAds);
         Run("wait 1.5");
         Assert.True(IsUp("RateMe"));
         Assert.False(IsUp("RestartMenu"));
@@ -127,7 +120,7 @@ public class ShopTests : GameTest
         // restart menu.
         GameManager.WorldsInfo.GetWorldItemInfo(1).record = 5000;
         Run("wait 1", "click RestartButton", "wait 1");
-        RunUntil(() => GameManager.CurrentState == GameManager.GameState.Dead);
+        WaitUntil(() => GameManager.CurrentState == GameManager.GameState.Dead);
         Run("wait 1.5");
         Assert.False(IsUp("RateMe"));
         Assert.True(IsUp("RestartMenu"));
