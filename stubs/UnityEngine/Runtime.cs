@@ -162,8 +162,6 @@ namespace UnityEngine
 				}
 		}
 
-		internal static void ParentChanged(GameObject go) { }
-
 		internal static void EnabledChanged(Behaviour b)
 		{
 			MonoBehaviour mb = b as MonoBehaviour;

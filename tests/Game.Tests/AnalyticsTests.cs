@@ -111,7 +111,11 @@ public class AnalyticsTests : IDisposable
         StorePacks(Pack("first"), Pack("second"), Pack("third"));
         StartGame();
 
-        StepUntil(() => collector.Bodies.Count == 2);
+        StepUntil(() => collector.Bodies.Count == 1);
+        // The 500 comes back within a moment; the pack then waits for its retry (10 s of game time).
+        Stopwatch answered = Stopwatch.StartNew();
+        StepUntil(() => answered.Elapsed.TotalSeconds > 0.3);
+        Assert.Single(collector.Bodies);
         Assert.True(PlayerPrefs.HasKey(PackPrefix + 1));
         StepUntil(() => collector.Bodies.Count == 4);
         UnityHost.Run(55f);
