@@ -184,10 +184,12 @@ namespace Example
             }
         }
 
-        /// <summary>The app goes to the background for a while (no frames run) and comes back.</summary>
+        /// <summary>The app goes to the background for a while (no frames run; the clock goes on) and comes back.</summary>
         void Background(float seconds)
         {
             UnityHost.Pause(true);
+            if (realTime)
+                System.Threading.Thread.Sleep((int)(seconds * 1000f));
             UnityHost.Pause(false);
             Step();
         }
