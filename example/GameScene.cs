@@ -666,7 +666,7 @@ namespace Example
             rounded.values4_3 = new RoundedScroll.RoundedScrollValues { xCurve = Curve(0f, -0.5f, 1f, 1.5f), yCurve = Curve(0f, 0.45f, 0.5f, 0.55f, 1f, 0.45f) };
 
             var area = Ui("ScrollArea", menu.transform);
-            var areaManager = area.AddComponent<ScrollAreaManager>();
+            area.AddComponent<ScrollAreaManager>();
             var receiver = Ui<ScrollAreaReceiver>("Receiver", area.transform);
             receiver.xAxis = true;
             var receiverRect = receiver.GetComponent<RectTransform>();
@@ -845,7 +845,6 @@ namespace Example
             select.playButtonNormalSprite = Sprite("Play");
             select.playButtonDisabledSprite = Sprite("BTN_03_bw");
             var buy = Ui<BuyButtonsVisual>("BuyButtons", menu.transform);
-            buyButtons = buy;
             buy.coinPriceText = Text("CoinPrice", buy.transform);
             buy.dollarPriceText = Text("DollarPrice", buy.transform);
             buy.distanceText = Text("Distance", buy.transform);
@@ -864,8 +863,6 @@ namespace Example
             worldPad.Buttons[1].PBArray = new[] { null, null, null, startPad };
             worldPad.Buttons[2].PBArray = new[] { startPad, buyPad, null, null };
         }
-
-        static BuyButtonsVisual buyButtons;
 
         static void PremiumShop()
         {

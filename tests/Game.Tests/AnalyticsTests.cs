@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using CrossPromoSimpleJSON;
@@ -177,12 +176,9 @@ public class AnalyticsTests : IDisposable
 
         public Collector()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Url = "http://127.0.0.1:" + port + "/events";
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            string root = GameTest.LoopbackUrl();
+            Url = root + "events";
+            listener.Prefixes.Add(root);
             listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();
         }

@@ -10,9 +10,33 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-    protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+    protected readonly string DataFolder = NewFolder();
     protected readonly StringWriter Output = new StringWriter();
     protected Commands Commands;
+
+    static string NewFolder()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+    }
+
+    /// <summary>A new data folder with the engine started on it, quiet, as a fresh install.</summary>
+    public static string NewDataFolder()
+    {
+        string path = NewFolder();
+        UnityHost.Log = null;
+        UnityHost.Start(path);
+        return path;
+    }
+
+    /// <summary>The address of a free port on 127.0.0.1, for a test's own listener.</summary>
+    public static string LoopbackUrl()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return "http://127.0.0.1:" + port + "/";
+    }
 
     protected void Start()
     {

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Example;
@@ -16,14 +15,6 @@ public class RemoteConfigTests
 
     const string GamesList = "[{\"GameName\":\"NeonDrift\",\"GameID\":\"com.example.neondrift\",\"Probability\":0,\"Version\":1},"
         + "{\"GameName\":\"SpaceDash\",\"GameID\":\"com.example.spacedash\",\"HaveIcon\":true,\"Probability\":1,\"Version\":2}]";
-
-    static string NewDataFolder()
-    {
-        string path = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-        UnityHost.Log = null;
-        UnityHost.Start(path);
-        return path;
-    }
 
     // The objects as the game scene holds them (a LevelManager, which CustomAdsManager wakes with).
     static void LoadScene()
@@ -41,7 +32,7 @@ public class RemoteConfigTests
     [Fact]
     public void TagManagerGivesTheContainersValuesByType()
     {
-        NewDataFolder();
+        GameTest.NewDataFolder();
         LoadScene();
         GoogleTagManagerPlugin gtm = Singleton<GoogleTagManagerPlugin>.Instance;
 
@@ -60,7 +51,7 @@ public class RemoteConfigTests
     [Fact]
     public void TagManagerKeepsAValueCachedUntilForced()
     {
-        NewDataFolder();
+        GameTest.NewDataFolder();
         LoadScene();
         GoogleTagManagerPlugin gtm = Singleton<GoogleTagManagerPlugin>.Instance;
         GoogleTagEditorMode container = Object.FindObjectOfType<GoogleTagEditorMode>();
@@ -75,7 +66,7 @@ public class RemoteConfigTests
     [Fact]
     public void TagManagerPushesAndReadsTheDataLayer()
     {
-        string folder = NewDataFolder();
+        string folder = GameTest.NewDataFolder();
         LoadScene();
         GoogleTagManagerPlugin gtm = Singleton<GoogleTagManagerPlugin>.Instance;
         Assert.Equal("True", gtm.GetValueFromDataLayer("IsNewPlayer"));
@@ -97,7 +88,7 @@ public class RemoteConfigTests
     public void TagManagerAssignsAnExperimentByTheWeights()
     {
         // The container weighs experiment 1 at 1 and experiment 2 at 3; each first start picks one.
-        string folder = NewDataFolder();
+        string folder = GameTest.NewDataFolder();
         Random.InitState(7);
         int second = 0;
         for (int i = 0; i < 400; i++)
@@ -124,7 +115,7 @@ public class RemoteConfigTests
     [Fact]
     public void CachedGamesListLeadsToAPickedGameAndItsIconButton()
     {
-        string folder = NewDataFolder();
+        string folder = GameTest.NewDataFolder();
         PlayerPrefs.SetString("CROSSPROMO_GAMES_INFO_JSON_STRING", GamesList);
         File.WriteAllBytes(Path.Combine(folder, "FullScreenNeonDrift.jpg"), IconJpeg);
         File.WriteAllBytes(Path.Combine(folder, "FullScreenSpaceDash.jpg"), IconJpeg);
@@ -144,7 +135,7 @@ public class RemoteConfigTests
     [Fact]
     public void MissingIconFileClearsTheGamesList()
     {
-        string folder = NewDataFolder();
+        string folder = GameTest.NewDataFolder();
         PlayerPrefs.SetString("CROSSPROMO_GAMES_INFO_JSON_STRING", GamesList);
         File.WriteAllBytes(Path.Combine(folder, "FullScreenNeonDrift.jpg"), IconJpeg);
         File.WriteAllBytes(Path.Combine(folder, "FullScreenSpaceDash.jpg"), IconJpeg);
@@ -159,10 +150,7 @@ public class RemoteConfigTests
     // A server on 127.0.0.1: /icon.jpg is a file, /slow never answers, anything else is 404.
     static HttpListener StartServer(out string url)
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-        probe.Stop();
+        url = GameTest.LoopbackUrl();
         var listener = new HttpListener();
         listener.Prefixes.Add(url);
         listener.Start();
@@ -204,7 +192,7 @@ public class RemoteConfigTests
     [Fact]
     public void HttpRequestGetsAFileFromALocalServer()
     {
-        NewDataFolder();
+        GameTest.NewDataFolder();
         string url;
         using (StartServer(out url))
         {
@@ -219,7 +207,7 @@ public class RemoteConfigTests
     [Fact]
     public void HttpRequestReportsATimeoutAndAnError()
     {
-        NewDataFolder();
+        GameTest.NewDataFolder();
         string url;
         using (StartServer(out url))
         {

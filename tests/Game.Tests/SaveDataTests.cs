@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,18 +6,10 @@ using Xunit;
 
 public class SaveDataTests
 {
-    static string NewDataFolder()
-    {
-        string path = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-        UnityHost.Log = null;
-        UnityHost.Start(path);
-        return path;
-    }
-
     [Fact]
     public void WorldAndShipProgressSurviveARestart()
     {
-        string folder = NewDataFolder();
+        string folder = GameTest.NewDataFolder();
         var worlds = new WorldsInfo(3);
         worlds.GetWorldItemInfo(2).isBought = true;
         worlds.GetWorldItemInfo(2).record = 4321;
