@@ -499,9 +499,9 @@ namespace Example
         {
             var menu = Screen<MenuScreen>("PauseMenu");
             var background = Ui<Image>("Background", menu.transform);
-            var resume = Button("ResumeButton", menu.transform, () => gm.ResumeGame());
-            var exit = Button("ExitButton", menu.transform, () => gm.Exit());
             var counting = menu.gameObject.AddComponent<UnpauseCounting>();
+            var resume = Button("ResumeButton", menu.transform, () => { gm.ResumeGame(); counting.Pause(); });
+            var exit = Button("ExitButton", menu.transform, () => gm.Exit());
             counting.numbers = new[] { Text("3", menu.transform, "3").gameObject, Text("2", menu.transform, "2").gameObject, Text("1", menu.transform, "1").gameObject };
             counting.objectsToDesactivate = new[] { resume.gameObject, exit.gameObject };
             counting.hudPadMenu = hudPadMenu;
@@ -587,8 +587,8 @@ namespace Example
             steeringToggle.turnOffState = new List<GameObject>();
             steeringToggle.pressedStateAfterNormal = new List<GameObject>();
             steeringToggle.pressedStateAfterOff = new List<GameObject>();
-            var touch = SteeringButton(steering.transform, "TouchSteering", "触摸", PlayerInput.TOUCH_INPUT, true);
-            var tilt = SteeringButton(steering.transform, "TiltSteering", "倾斜", PlayerInput.ACCELEROMATR_INPUT, false);
+            SteeringButton(steering.transform, "TouchSteering", "触摸", PlayerInput.TOUCH_INPUT, true);
+            SteeringButton(steering.transform, "TiltSteering", "倾斜", PlayerInput.ACCELEROMATR_INPUT, false);
             PadScene.AddDetector(canvas, pad, steering, vibrations);
 
             var language = menu.gameObject.AddComponent<LanguageManager>();
@@ -596,7 +596,7 @@ namespace Example
             AnalyticsScene.AddToGameScene(menu.transform);
             var back = Back(menu, () => menuSystem.GoBack(0.3f));
             var optionsPad = PadScene.Add(menu, PadMenu.MenuType.OptionsMenu, pad, ControllerButtons.BUTA,
-                musicButton, soundButton, vibrationsButton, touch, tilt, back);
+                musicButton, soundButton, back);
             optionsPad.musicSlider = musicSlider;
             optionsPad.soundSlider = soundSlider;
             musicButton.GetComponent<PadButton>().button = PadButton.ButtonType.MusicToggle;
@@ -692,7 +692,7 @@ namespace Example
             manager.activeStartButton = Button("ConfirmButton", menu.transform, () =>
             {
                 manager.OnShopExitConfirmed();
-                manager.TryGoToWorldScreen(GameManager.ShipsInfo.activeShip);
+                GameManager.OnShowWorldSelectionPressedStatic();
             }).gameObject;
             manager.inactiveStartButton = Ui<Image>("ConfirmButtonDisabled", menu.transform).gameObject;
             var back = Back(menu, () => { manager.OnShopExit(); gm.LoadLastState(); menuSystem.GoBack(0.3f); });

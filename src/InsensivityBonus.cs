@@ -20,6 +20,7 @@ public class InsensivityBonus : Powerup
         PlayerControl player = GameManager.Player;
         player.isInvincible = true;
         Invoke("PowerUpEnd", insensivityTime);
+        LevelManager.powerUpsBank.ReturnPowerUp(transform.parent.gameObject);
     }
 
     /// <summary>

@@ -80,6 +80,7 @@ public class PowerupManager : MonoBehaviour
         instance.creditMultiplier = 1f;
         instance.doubleCreditBoostTimer = 0f;
         instance.doubleCreditTimerStarted = false;
+        instance.actualTimerMultiplier = 0f;
     }
 
     public static void SetCreditMultiplier()

@@ -84,6 +84,22 @@ public class RaceEndTests : GameTest
     }
 
     [Fact]
+    public void ACoinMetByTheShipAndItsMagnetPaysOnce()
+    {
+        Start();
+        GameManager.ShipsInfo.GetShipItemInfo(ShipEnum.FirstShip).isBought = true;
+        GameManager.ShipsInfo.activeShip = ShipEnum.FirstShip;
+        RaceInSideLane();
+        WaitUntil(() => PowerupManager.GetCreditMultiplier() == 1f);
+        int credits = GameManager.CreditsThisRace;
+
+        PickupAhead(UpgradeEnum.Coins);
+        Run("wait 0.3");
+
+        Assert.Equal(credits + 1, GameManager.CreditsThisRace);
+    }
+
+    [Fact]
     public void AnEmptyTankEndsTheRunWithoutAnExplosion()
     {
         Start();
