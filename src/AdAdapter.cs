@@ -55,7 +55,7 @@ public class AdAdapter : MonoBehaviour
 
 
         // ironSource
-        string banerId = ironSource_Android;
+        string banerId = Application.platform == RuntimePlatform.IPhonePlayer ? ironSource_Ios : ironSource_Android;
         rewardAdsId = null;
 
         gameObject.AddComponent<SuperSonicObject>();

@@ -77,6 +77,10 @@ public class GTMLoaderJSON : MonoBehaviour
             {
                 pair[j] = pair[j].Trim(new char[] { '\'', ' ' });
             }
+            // A piece with no colon, as an empty collection or a trailing comma leaves, holds no
+            // pair.
+            if (pair.Length < 2)
+                continue;
 
             GoogleTagEditorMode.Value val = new GoogleTagEditorMode.Value();
             val.key = pair[0];
@@ -102,6 +106,8 @@ public class GTMLoaderJSON : MonoBehaviour
                 {
                     pair[k] = pair[k].Trim(new char[] { '\'', ' ' });
                 }
+                if (pair.Length < 2)
+                    continue;
 
                 GoogleTagEditorMode.Value val = new GoogleTagEditorMode.Value();
                 val.key = pair[0];

@@ -42,6 +42,14 @@ public class GooglePlayRankingManager : MonoBehaviour
         RankingCloudAdapter.OnAchievementNeedSync += OnAchievementNeedSync;
 	}
 
+	void OnDestroy () {
+		RankingCloudAdapter.OnPlayerScoreUpdated -= OnPlayerScoreUpdated;
+        RankingCloudAdapter.OnAuthenticationChanged -= OnAuthenticationChanged;
+        RankingCloudAdapter.OnGCActivityWillShow -= OnGCActivityWillShow;
+        RankingCloudAdapter.OnScoreNeedSync -= OnScoreNeedSync;
+        RankingCloudAdapter.OnAchievementNeedSync -= OnAchievementNeedSync;
+	}
+
 
 	
 	/// <summary>

@@ -87,11 +87,15 @@ public class GoogleSaveGame : MonoBehaviour, ISavedGames
 
     void ActionGameSaveLoaded(GP_SpanshotLoadResult result)
     {
-        // A failed load sends no message, and p_loadedGamestate stays null.
+        // A failed load sends SaveLoadFailed, and p_loadedGamestate stays null.
         if (result.isSuccess)
         {
             p_loadedGamestate = result.Snapshot.stringData;
             SendMessage("SaveSuccessfullyLoaded");
+        }
+        else
+        {
+            SendMessage("SaveLoadFailed");
         }
     }
 

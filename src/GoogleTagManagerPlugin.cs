@@ -78,10 +78,11 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
         LoadContainer();
         RegisterCustomCallbacks();
 
-        // A stored non-empty experiment key skips assignment and reuses the stored key.
+        // A stored non-empty experiment ID skips assignment and reuses the stored ID.
         if (!(PlayerPrefs.HasKey("GTM_EXP_ID")) || PlayerPrefs.GetString("GTM_EXP_ID") == String.Empty || PlayerPrefs.GetString("GTM_EXP_ID") == null)
         {
             string expKey = String.Empty;
+            string assignedID = String.Empty;
             string idWeights = this.GetString("ExperimentWeights");
             List<int> expIDList = GetExpIDList(idWeights);
 
@@ -89,8 +90,9 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
             // weighted ID is tried.
             PushValueToDataLayer("expID", "0");
 
-            // Tries the shuffled IDs in order until the container returns a non-empty expKey; if
-            // all fail, an empty key is stored and assignment runs again next launch.
+            // Tries the shuffled IDs in order until the container returns a non-empty expKey, and
+            // stores that ID; if all fail, an empty ID is stored and assignment runs again next
+            // launch.
             while (expKey.Length == 0 && expIDList.Count > 0)
             {
                 int expID = expIDList[0];
@@ -102,22 +104,20 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
 
                 LoadContainer();
 
-                // The candidate is tested with the cached value, which can still be the result for
-                // an earlier ID until the 1 to 1.5 hour cache lifetime ends.
-                expKey = this.GetString("expKey");
+                // The value is read anew, as the container reloaded for this candidate gives it.
+                expKey = this.GetString("expKey", true);
 
                 if (expKey.Length > 0)
                 {
                     PlayerPrefs.SetString("GTM_HAD_EXP", "True");
+                    assignedID = expID.ToString();
                 }
             }
 
-            PlayerPrefs.SetString("GTM_EXP_ID", expKey);
+            PlayerPrefs.SetString("GTM_EXP_ID", assignedID);
         }
         else
         {
-            // The stored value is the experiment key, not a numeric ID, yet it is pushed under
-            // "expID".
             string expID = PlayerPrefs.GetString("GTM_EXP_ID");
             PushValueToDataLayer("expID", expID.ToString());
             LoadContainer();

@@ -48,6 +48,7 @@ public class HttpRequest : MonoBehaviour {
                 p_errorMessage = m_wwwRequest.error;
                 p_error = HttpRequest.RequestError.OTHER;
                 p_loading = false;
+                m_wwwRequest.Dispose();
                 m_wwwRequest = null;
 				p_fileData = null;
                 OnRequestFinished();
@@ -61,6 +62,7 @@ public class HttpRequest : MonoBehaviour {
                 {
                     p_errorMessage = "REQUEST EMPTY RESPONSE";
                     p_loading = false;
+                    m_wwwRequest.Dispose();
                     m_wwwRequest = null;
 					p_fileData = null;
                     p_error = HttpRequest.RequestError.EMPTY_RESPONSE;
@@ -85,6 +87,7 @@ public class HttpRequest : MonoBehaviour {
                 }
                 // Every outcome clears m_wwwRequest before firing OnRequestFinished, so the
                 // callback fires once per request.
+                m_wwwRequest.Dispose();
                 m_wwwRequest = null;
                 OnRequestFinished();
             }
@@ -109,6 +112,8 @@ public class HttpRequest : MonoBehaviour {
         m_timeout = timeout;
         p_error = HttpRequest.RequestError.NONE;
         p_errorMessage = null;
+        if (m_wwwRequest != null)
+            m_wwwRequest.Dispose();
         if (form != null)
         {
             m_wwwRequest = new WWW(url, form);

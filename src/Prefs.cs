@@ -16,7 +16,7 @@ public class Prefs
             xmlSerializer.Serialize(memoryStream, instance);
 
             AntiHackString data = new AntiHackString(name);
-            data.p_value = System.Text.Encoding.ASCII.GetString(memoryStream.ToArray());
+            data.p_value = System.Text.Encoding.UTF8.GetString(memoryStream.ToArray());
             data.SaveToPrefs();
 
         }
@@ -36,7 +36,7 @@ public class Prefs
 
         int start = data.p_value.IndexOf("<?xml");
         using (MemoryStream memoryStream = new
-              MemoryStream(System.Text.Encoding.ASCII.GetBytes(data.p_value.Substring(start))))
+              MemoryStream(System.Text.Encoding.UTF8.GetBytes(data.p_value.Substring(start))))
         using (XmlReader xmlReader = XmlReader.Create(memoryStream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
         {
             instance = (T)xmlSerializer.Deserialize(xmlReader);

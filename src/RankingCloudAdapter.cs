@@ -49,7 +49,7 @@ public class RankingCloudAdapter : Singleton<RankingCloudAdapter>
     public static event Action OnSaveSuccessfullyLoaded = delegate { };
 
     /// <summary>
-    /// There was no cloud save to load. From "SaveLoadFailed".
+    /// There was no cloud save to load, or it failed to load. From "SaveLoadFailed".
     /// </summary>
     public static event Action OnSaveLoadFailed = delegate { };
 

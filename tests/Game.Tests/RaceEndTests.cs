@@ -100,6 +100,24 @@ public class RaceEndTests : GameTest
     }
 
     [Fact]
+    public void TheAdSdkStartsWithThePlatformsOwnId()
+    {
+        var log = new System.IO.StringWriter();
+        foreach (RuntimePlatform platform in new[] { RuntimePlatform.Android, RuntimePlatform.IPhonePlayer })
+        {
+            UnityHost.Start(DataFolder, platform);
+            UnityHost.Log = log;
+            var ads = new GameObject("Ads");
+            ads.SetActive(false);
+            Example.Build.Set(Example.Build.Set(ads.AddComponent<AdAdapter>(), "ironSource_Android", "android-key"), "ironSource_Ios", "ios-key");
+            ads.SetActive(true);
+        }
+        UnityHost.Log = null;
+
+        Assert.Contains("[Ads] init android-key" + System.Environment.NewLine + "[Ads] init ios-key", log.ToString());
+    }
+
+    [Fact]
     public void AnEmptyTankEndsTheRunWithoutAnExplosion()
     {
         Start();

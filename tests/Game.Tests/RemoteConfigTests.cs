@@ -91,25 +91,27 @@ public class RemoteConfigTests
         string folder = GameTest.NewDataFolder();
         Random.InitState(7);
         int second = 0;
+        string expID = null;
         for (int i = 0; i < 400; i++)
         {
             UnityHost.Start(folder);
             LoadScene();
-            string expID = Singleton<GoogleTagManagerPlugin>.Instance.GetValueFromDataLayer("expID");
+            expID = Singleton<GoogleTagManagerPlugin>.Instance.GetValueFromDataLayer("expID");
             Assert.Contains(expID, new[] { "1", "2" });
+            Assert.Equal(expID, PlayerPrefs.GetString("GTM_EXP_ID"));
             if (expID == "2")
                 second++;
         }
         Random.InitState(System.Environment.TickCount);   // the other tests draw unseeded again
         Assert.InRange(second, 270, 330);
-        Assert.Equal("A", PlayerPrefs.GetString("GTM_EXP_ID"));
         UnityHost.Quit();
 
         // Later starts keep the stored experiment.
         UnityHost.Start(folder);
         LoadScene();
-        Assert.Equal("A", PlayerPrefs.GetString("GTM_EXP_ID"));
-        Assert.Equal("A", Singleton<GoogleTagManagerPlugin>.Instance.GetValueFromDataLayer("expID"));
+        Assert.Equal(expID, PlayerPrefs.GetString("GTM_EXP_ID"));
+        Assert.Equal(expID, Singleton<GoogleTagManagerPlugin>.Instance.GetValueFromDataLayer("expID"));
+        Assert.Equal("A", Singleton<GoogleTagManagerPlugin>.Instance.GetString("expKey"));
     }
 
     [Fact]

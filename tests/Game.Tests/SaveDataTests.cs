@@ -17,6 +17,7 @@ public class SaveDataTests
         ship.AddUpgrade(UpgradeEnum.Magnet, 4);
         Prefs.Save("__WorldsInfo", worlds);
         Prefs.Save("ship", ship);
+        Prefs.Save("pilot", "Zoë 飞行员");
         UnityHost.Quit();
 
         UnityHost.Start(folder);
@@ -30,6 +31,7 @@ public class SaveDataTests
         Assert.Equal(ShipEnum.ThirdShip, loadedShip.type);
         Assert.True(loadedShip.isBought);
         Assert.Equal(4, loadedShip.GetUpgradeInfo(UpgradeEnum.Magnet).GetCurrentLevel());
+        Assert.Equal("Zoë 飞行员", Prefs.Load<string>("pilot"));
         Assert.Null(Prefs.Load<WorldsInfo>("missing"));
     }
 

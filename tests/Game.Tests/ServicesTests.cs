@@ -133,7 +133,7 @@ public class ServicesTests : GameTest
         SaveLoadManager.SaveData cloud = LocalSave();
         cloud.coins = 100;
         cloud.worldsInfo.GetWorldItemInfo(2).isBought = true;
-        cloud.date = "01/01/2020";
+        cloud.date = "2020年1月1日";
         GooglePlayGamesCloud.WriteSnapshot("SaveGame", Serializer.SaveToString(cloud));
         Restart();
 
@@ -144,6 +144,7 @@ public class ServicesTests : GameTest
         Assert.Equal("300", TextOf("CloudOptions", "Local/Coins"));
         Assert.Equal("100", TextOf("CloudOptions", "Cloud/Coins"));
         Assert.Equal("2", TextOf("CloudOptions", "Cloud/Worlds"));
+        Assert.Equal("2020年1月1日", TextOf("CloudOptions", "Cloud/Date"));
 
         Run("click " + choice, "wait 1");
 
@@ -153,9 +154,30 @@ public class ServicesTests : GameTest
         Assert.Equal(cloudChosen ? 100 : 300, GameManager.TotalCredits);
         Assert.Equal(cloudChosen, GameManager.WorldsInfo.GetWorldItemInfo(2).isBought);
         SaveLoadManager.SaveData saved = CloudSave();
-        Assert.NotEqual("01/01/2020", saved.date);
+        Assert.NotEqual("2020年1月1日", saved.date);
         Assert.Equal(GameManager.TotalCredits, saved.coins);
         Assert.Equal(cloudChosen, saved.worldsInfo.GetWorldItemInfo(2).isBought);
+    }
+
+    [Fact]
+    public void ACloudLoadThatFailsAfterTheListingEndsTheLoading()
+    {
+        Start();
+        GooglePlayGamesCloud.WriteSnapshot("SaveGame", Serializer.SaveToString(LocalSave()));
+        SaveLoadManager.Instance.StartLoadingGameSave();
+        Run("wait 0.02");
+        Application.internetReachability = NetworkReachability.NotReachable;
+        try
+        {
+            Run("wait 0.1");
+        }
+        finally
+        {
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+
+        Assert.False(SaveLoadManager.Instance.IsLoading());
+        Assert.False(Find("MainMenu", "CloudButton/CloudState").gameObject.activeInHierarchy);
     }
 
     static SaveLoadManager.SaveData Save(int coins, bool secondWorld = false, bool firstShip = false, int multiplier = 1)
