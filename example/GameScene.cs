@@ -297,6 +297,7 @@ namespace Example
                     var sway = lamp.AddComponent<RotationDistanceBased2>();
                     sway.motionCurve = Curve(0f, 0f, 200f, 1f);
                     sway.rotationSpeedScaler = new Vector3(0f, 0f, 20f);
+                    sway.Zoffset = 200f;
                 }
                 // The coins lie after the obstacles, so that their short invincibility does not
                 // carry the ship through the next block's wall.

@@ -19,6 +19,7 @@ public class InsensivityBonus : Powerup
 
         PlayerControl player = GameManager.Player;
         player.isInvincible = true;
+        CancelInvoke("PowerUpEnd");
         Invoke("PowerUpEnd", insensivityTime);
         LevelManager.powerUpsBank.ReturnPowerUp(transform.parent.gameObject);
     }
@@ -28,6 +29,7 @@ public class InsensivityBonus : Powerup
     /// </summary>
     public override void Cancel()
     {
+        CancelInvoke("PowerUpEnd");
         PlayerControl player = GameManager.Player;
         player.isInvincible = false;
     }

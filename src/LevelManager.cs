@@ -232,7 +232,7 @@ public class LevelManager : MonoBehaviour {
     private GameObject FindFirstDisactivSection(int id) {
         // Looks only in this id's ten slots. An empty slot gets a new copy from the current
         // level's prefabs; otherwise the first inactive copy is reused. Returns null when all ten
-        // are in use.
+        // are in use, or when the slot is empty and the current level has no prefab of this id.
         for (int loopIterator = id * EACH_SECTION__MAX_COPIES; loopIterator < (id + 1) * EACH_SECTION__MAX_COPIES; loopIterator++) {
             if (blocks[loopIterator] == null) {
                 GameObject prefab = null;
@@ -242,8 +242,10 @@ public class LevelManager : MonoBehaviour {
                         break;
                     }
                 }
-                if (prefab == null)
+                if (prefab == null) {
                     Debug.LogError("No prefab with id !" + id);
+                    return null;
+                }
                 blocks[loopIterator] = Instantiate(prefab);
                 blocks[loopIterator].SetActive(false);
                 blocks[loopIterator].transform.SetParent(DisableSectionContainer.transform);
@@ -420,6 +422,7 @@ public class LevelManager : MonoBehaviour {
         #endregion
         if (isNewLVL() == true) {
             changeSkyboxColor();
+            levelMessage();
         }
     }
 

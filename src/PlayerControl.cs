@@ -178,8 +178,8 @@ public class PlayerControl : MonoBehaviour
         // Restarting from zero makes the start curve ramp steering in again over 2.5 s.
         inputMultiplier = 0;
         time = 0;
-        StopCoroutine(InputMultiplier());
-        StartCoroutine(InputMultiplier());
+        StopCoroutine("InputMultiplier");
+        StartCoroutine("InputMultiplier");
     }
 
 

@@ -112,7 +112,7 @@ public class Rotation : MonoBehaviour
 
         }
 
-        Vector3 rotation = new Vector3(yRot, xRot, zRot);
+        Vector3 rotation = new Vector3(xRot, yRot, zRot);
 
         if (rotationPoint == null)
         {

@@ -87,9 +87,16 @@ public class RotationDistanceBased2 : MonoBehaviour
 
             Vector3 rotation = rotScaler * rotationSpeedScaler;
 
-            transform.localPosition = startLocalPosition;
+            if (useObjPivot)
+            {
+                transform.localPosition = startLocalPosition;
 
-            transform.Rotate(rotation);
+                transform.Rotate(rotation);
+            }
+            else
+            {
+                transform.RotateAround(rotationPoint.position, rotation.normalized, rotation.magnitude);
+            }
 
         }
     }

@@ -365,8 +365,8 @@ public class SoundManager : MonoBehaviour
 
 	private void unfading()
 	{
-		// Started by name with no argument, so the float parameter of UnfadeMusic is not supplied.
-		soundMan.StartCoroutine("UnfadeMusic");
+		// Over the same half second as the fade on death.
+		soundMan.StartCoroutine("UnfadeMusic", 0.5f);
 	}
 	
 	IEnumerator UnfadeMusic(float time)

@@ -7,7 +7,7 @@ public class testDummyMove : MonoBehaviour {
 	 * move along z so the better_character won't be sleeping if he stays in one spot and idle for so long.
 	 */
 
-	[SerializeField, Range(0f, 0f)] float moveSpeed;
+	[SerializeField] float moveSpeed;
 	[SerializeField] float minZ;
 	[SerializeField] float maxZ;
 	

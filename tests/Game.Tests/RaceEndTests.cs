@@ -77,6 +77,9 @@ public class RaceEndTests : GameTest
         PickupAhead(UpgradeEnum.Coins);
         Run("wait 0.3");
         Assert.Equal(credits + 3, GameManager.CreditsThisRace);
+        // The pickup streak (the rising pickup pitch) lasts two seconds from the last pickup.
+        Run("wait 1.2");
+        Assert.True(PowerupManager.collectedBonusesInRow >= 3);
 
         // The multiplier runs out with its timer.
         Run("wait 6");

@@ -34,6 +34,11 @@ public class StartAndRaceTests : GameTest
         Assert.True(GameManager.Player.transform.position.z > shipZ + 100f);
         Assert.True(FarthestBlockZ() > GameManager.Player.transform.position.z + 200f);
         Assert.True(GameManager.LevelManager.TotalDistance > 0);
+        // The lamps by the track spin about their upright axis, as their Y curve says, until the
+        // ship comes near and they sway.
+        Rotation[] lamps = Object.FindObjectsOfType<Rotation>().Where(lamp => lamp.transform.position.z > GameManager.Player.transform.position.z + 200f).ToArray();
+        Assert.All(lamps, lamp => Assert.True(Vector3.Angle(lamp.transform.up, Vector3.up) < 0.1f));
+        Assert.Contains(lamps, lamp => Vector3.Angle(lamp.transform.forward, Vector3.forward) > 1f);
     }
 
     static float FarthestBlockZ()
