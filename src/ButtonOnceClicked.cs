@@ -17,13 +17,15 @@ public class ButtonOnceClicked : Button
     [SerializeField]
     public bool soundsEnabled = true;
 
-    void Awake()
+    protected override void Awake()
     {
+        base.Awake();
         soundManager = FindObjectOfType<SoundManager>();
     }
 
-    void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
         this.clicked = false;
     }
 

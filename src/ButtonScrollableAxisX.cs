@@ -46,7 +46,7 @@ public class ButtonScrollableAxisX : MonoBehaviour {
 
 	Bounds GetRectBounds(RectTransform rectTransform)
 	{
-		return new Bounds(rectTransform.position,rectTransform.sizeDelta);
+		return new Bounds(rectTransform.position,Vector3.Scale(rectTransform.sizeDelta, rectTransform.lossyScale));
 	}
 
 

@@ -53,10 +53,11 @@ public class CanvasParticle : MonoBehaviour
     void Update()
     {
         phase += Time.deltaTime * speedMultiplier;
-        // The step that crosses the duration still applies one more movement.
+        // The step that crosses the duration ends the particle where OnDisable put it.
         if (phase > duration)
         {
             gameObject.SetActive(false);
+            return;
         }
 
         float phaseNorm = phase / duration;

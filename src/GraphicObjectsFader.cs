@@ -76,9 +76,9 @@ public class GraphicObjectsFader : MonoBehaviour
         while ((repeat) || time <= fadeTime)
         {
             time += Time.deltaTime;
-            // Wraps elapsed time into one cycle. For example, fadeTime 0.5 and time 0.7 gives 0.2,
-            // which is normalised to 0.4 before the curve.
-            float t = Mathf.Repeat(time, fadeTime);
+            // With repeat, wraps elapsed time into one cycle. For example, fadeTime 0.5 and time 0.7
+            // gives 0.2, which is normalised to 0.4 before the curve. Without, it stops at the end.
+            float t = repeat ? Mathf.Repeat(time, fadeTime) : Mathf.Min(time, fadeTime);
             // Divide by the duration to normalize the procedural loop.
             t /= fadeTime;
             // Finally, evaluate the whole thing on the current lerped value.

@@ -427,8 +427,9 @@ public class PadMenuShipStore : MonoBehaviour
             // last ship and moving right).
             if ((int)roundedScroll.GetClosestCenterItem().GetComponent<ShipStoreInteraction>().shipEnum != 0 && input < 0 || roundedScroll.GetClosestCenterItem().GetComponent<ShipStoreInteraction>().shipEnum != (ShipEnum)ssm.GetShipsQuantity() - 1 && input > 0)
             {
-                // With both sticks pushed the same way input is 2, and the step is two ships.
-                roundedScroll.GetShipToCenter(roundedScroll.GetClosestCenterItem().GetComponent<ShipStoreInteraction>().shipEnum + input);
+                // With both sticks pushed the same way input is 2, and the step is two ships, up to
+                // the first or last one.
+                roundedScroll.GetShipToCenter((ShipEnum)Mathf.Clamp((int)roundedScroll.GetClosestCenterItem().GetComponent<ShipStoreInteraction>().shipEnum + input, 0, ssm.GetShipsQuantity() - 1));
             }
         }
         // On the D-pad, down goes to the lower ship index and up to the higher one.

@@ -108,7 +108,7 @@ public class RadialTimer : MonoBehaviour
 
 
 
-        timer.GetComponent<Image>().fillAmount = fill / maxTimer;
+        timer.GetComponent<Image>().fillAmount = maxTimer > 0 ? fill / maxTimer : 0;
 
     }
 

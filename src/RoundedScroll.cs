@@ -550,11 +550,10 @@ public class RoundedScroll : MonoBehaviour
 		Image[] images = parent.GetComponentsInChildren<Image>();
 		foreach(Image im in images)
 		{
-			// An IgnoreFade image ends the whole method, so later images and all texts keep their
-			// previous alpha.
+			// An IgnoreFade image keeps its alpha; the others still fade.
 			if(im.tag == "IgnoreFade")
 			{
-				return;
+				continue;
 			}
 			
 			Color color = im.color;
@@ -567,7 +566,7 @@ public class RoundedScroll : MonoBehaviour
 		{
 			if(im.tag == "IgnoreFade")
 			{
-				return;
+				continue;
 			}
 			
 			Color color = im.color;

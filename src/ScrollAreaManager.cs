@@ -52,6 +52,7 @@ public class ScrollAreaManager : MonoBehaviour
             roundedScroll.SetSnapEnabled(false);
             roundedScroll.SetVelocity(0);
             velocity = Vector2.zero;
+            lastPositiveTouchVelocity = Vector2.zero;
         }
         if (inputEnded)
         {

@@ -7,10 +7,10 @@ public class ShipRenderCamera : MonoBehaviour
 
 	private void Update()
 	{
-		// Top-left corner of the window. This assumes a centred pivot and a sizeDelta in screen
-		// pixels.
+		// Bottom-left corner of the window, where Camera.rect starts. This assumes a centred pivot
+		// and a sizeDelta in screen pixels.
 		Vector2 screenPos = new Vector2(renderWindow.position.x - renderWindow.sizeDelta.x/2
-		                                ,renderWindow.position.y + renderWindow.sizeDelta.y/2);
+		                                ,renderWindow.position.y - renderWindow.sizeDelta.y/2);
 
 		screenPos.x = screenPos.x / Screen.width;
 		screenPos.y = screenPos.y / Screen.height;

@@ -37,7 +37,9 @@ public class ShipStoreVisual : MonoBehaviour
     private void Awake()
     {
         shipStoreManager = FindObjectOfType<ShipStoreManager>();
-        upgradeStoreVisualList = new List<UpgradeStoreVisual>();
+        // Upgrades may have been added before this object woke.
+        if (upgradeStoreVisualList == null)
+            upgradeStoreVisualList = new List<UpgradeStoreVisual>();
     }
 
     public void Refresh()

@@ -150,13 +150,14 @@ public class TimeFromReboot : MonoBehaviour
 	public void ChooseNewTime(bool wasApplied)
 	{
 		float num = 0f;
-		// Minutes are drawn from the apply or the skip range. A zero draw leaves the timer and
-		// stored values untouched.
+		// Minutes are drawn from the apply or the skip range, and the count starts from the whole
+		// wait. A zero draw leaves the timer and stored values untouched.
 		num = ((!wasApplied) ? UnityEngine.Random.Range(minTimeToCountWhenSkip, maxTimeToCountWhenSkip) : UnityEngine.Random.Range(minTimeToCountWhenApply, maxTimeToCountWhenApply));
 		if (!Mathf.Approximately(num, 0f))
 		{
 			nextFreeGiftTime = timeFromLastReboot + GetInMiliseconds(num);
 			timeToWait = GetInMiliseconds(num);
+			timeSpan = TimeSpan.FromMilliseconds(timeToWait);
 			isDone = false;
 			counting = true;
 		}

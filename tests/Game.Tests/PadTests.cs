@@ -44,6 +44,30 @@ public class PadTests : GameTest
         Assert.True(IsUp("WorldMenu"));
     }
 
+    /// <summary>Pushes both sticks up (-1) or down (1) for a frame, then lets go.</summary>
+    void BothSticks(int y)
+    {
+        UnityHost.SetAxis("RightStickY", y);
+        Run("pad stick 0 " + y);
+        UnityHost.SetAxis("RightStickY", 0f);
+        Run("pad stick 0 0", "wait 1");
+    }
+
+    [Fact]
+    public void BothSticksStepTwoShipsButNotPastTheFirst()
+    {
+        Start();
+        Run("pad connect", "click StoreButton", "wait 1");
+        BothSticks(1);
+        Assert.Equal(ShipEnum.ThirdShip, Centred());
+        BothSticks(-1);
+        Assert.Equal(ShipEnum.FirstShip, Centred());
+
+        BothSticks(-1);
+
+        Assert.Equal(ShipEnum.Classic_Ship, Centred());
+    }
+
     [Fact]
     public void PadDetectionSetsTouchSteeringAndSwitchesVibrationsOff()
     {

@@ -153,9 +153,13 @@ public class ShopTests : GameTest
     {
         EmptyStart();
         TimeFromReboot timer = Timer();
+        PlayerPrefs.SetFloat("NextFreeGiftTime", Environment.TickCount64 - 1000f);
+        Assert.True(timer.IsReady());
 
         timer.ChooseNewTime(applied);
+        UnityHost.Step(0.1f);
 
+        Assert.False(timer.IsCountingDone);
         Assert.InRange(timer.TimeToNextGift().TotalMinutes, min - 0.01, max);
         Assert.False(timer.IsReady());
     }

@@ -41,6 +41,26 @@ public class StartAndRaceTests : GameTest
         Assert.Contains(lamps, lamp => Vector3.Angle(lamp.transform.forward, Vector3.forward) > 1f);
     }
 
+    [Fact]
+    public void AFadeWithoutRepeatEndsOnItsTargetColour()
+    {
+        UnityHost.Log = null;
+        UnityHost.Start(DataFolder);
+        var badge = new GameObject("NewRecord");
+        badge.SetActive(false);
+        var text = badge.AddComponent<UnityEngine.UI.Text>();
+        var fader = badge.AddComponent<GraphicObjectsFader>();
+        Example.Build.Set(fader, "images_textsToFade", new UnityEngine.UI.MaskableGraphic[] { text });
+        Example.Build.Set(fader, "fadingCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+        badge.SetActive(true);
+
+        fader.StartFade();
+        for (int frame = 0; frame < 8; frame++)
+            UnityHost.Step(0.1f);
+
+        Assert.Equal(Color.green.ToString(), text.color.ToString());
+    }
+
     static float FarthestBlockZ()
     {
         return Object.FindObjectsOfType<BlockDetails>().Max(b => b.transform.position.z);

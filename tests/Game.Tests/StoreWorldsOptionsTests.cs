@@ -18,6 +18,34 @@ public class StoreWorldsOptionsTests : GameTest
     }
 
     [Fact]
+    public void ATapOutsideTheCarouselAfterASwipeDoesNotFlingIt()
+    {
+        Start();
+        StoreAtSecondShip(0);
+
+        Transform ship = Object.FindObjectOfType<RoundedScroll>().GetClosestCenterItem().transform;
+        float x = ship.position.x;
+
+        UnityHost.Touch(0, new Vector2(UnityEngine.Screen.width * 0.5f, UnityEngine.Screen.height * 0.95f));
+        Run("wait 0.1");
+        UnityHost.Release(0);
+        Run("wait 0.1");
+
+        Assert.Equal(x, ship.position.x, 1);
+    }
+
+    [Fact]
+    public void TheShipPreviewIsDrawnIntoItsWindow()
+    {
+        Start();
+        Run("click StoreButton", "wait 0.5");
+
+        RectTransform window = GameObject.Find("ShipStoreMenu/ShipPreview").GetComponent<RectTransform>();
+        Rect rect = Object.FindObjectOfType<ShipRenderCamera>().cameraSource.rect;
+        Assert.Equal((window.position.y + window.sizeDelta.y / 2) / UnityEngine.Screen.height, rect.y + rect.height, 4);
+    }
+
+    [Fact]
     public void BuyingAShipTakesItsPriceAndIsKeptAfterARestart()
     {
         Start();

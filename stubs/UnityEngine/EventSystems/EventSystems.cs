@@ -26,5 +26,10 @@ namespace UnityEngine.EventSystems
 	public abstract partial class UIBehaviour : MonoBehaviour
 	{
 		public virtual bool IsActive() { return isActiveAndEnabled; }
+
+		// The engine's UI components do their own set-up here (a selectable registers itself and
+		// takes its state); nothing of that is drawn here, so these are the hooks alone.
+		protected virtual void Awake() { }
+		protected virtual void OnEnable() { }
 	}
 }
