@@ -585,14 +585,14 @@ public class GameManager : MonoBehaviour
     {
         //===================分包需要的================
         if (PlayerPrefs.GetString("GAMETYPE")=="AD") {
-            string kdname = "native";
+            string adType = "native";
             if (PlayerPrefs.GetString("PHONE")=="OPPO") {
-                kdname = "native";
+                adType = "native";
             }else if (PlayerPrefs.GetString("PHONE")=="VIVO") {
-                kdname = "interstitial";
+                adType = "interstitial";
                 AndroidJavaClass ajVivo = new AndroidJavaClass("com.valteria.cskzj.vivo.a");
-                int kaiguan = ajVivo.CallStatic<int>("b");
-                if (kaiguan==0) {
+                int adSwitch = ajVivo.CallStatic<int>("b");
+                if (adSwitch==0) {
                     AndroidJavaClass ajv = new AndroidJavaClass("edu.vivo.Comm");
                     ajv.CallStatic("showIcon",16,1100,350);
                 }else{
@@ -603,7 +603,7 @@ public class GameManager : MonoBehaviour
 
             AndroidJavaClass aj = new AndroidJavaClass("edu.Ka");
             aj.CallStatic("showKds","banner",1);
-            aj.CallStatic("showKds",kdname,14);
+            aj.CallStatic("showKds",adType,14);
 
              
         }
@@ -638,14 +638,14 @@ public class GameManager : MonoBehaviour
     {
         //===================分包需要的================
         if (PlayerPrefs.GetString("GAMETYPE")=="AD") {
-        string kdname = "native";
+        string adType = "native";
         if (PlayerPrefs.GetString("PHONE")=="OPPO") {
-            kdname = "native";
+            adType = "native";
         }else if (PlayerPrefs.GetString("PHONE")=="VIVO") {
-            kdname = "interstitial";
+            adType = "interstitial";
         }
         AndroidJavaClass aj = new AndroidJavaClass("edu.Ka");
-        aj.CallStatic("showKds",kdname,15);
+        aj.CallStatic("showKds",adType,15);
         }
         //===================分包需要的================
         menuSystem.ShowScreen(premiumShop, 0.5f);
@@ -680,20 +680,20 @@ public class GameManager : MonoBehaviour
     public void OnShowStorePressed(){
         // =====分包需要的=====
         if (PlayerPrefs.GetString("GAMETYPE")=="AD") {
-            int num = 0;
-            string kdname = "native";
-            Debug.Log("====>num1:" + num);
+            int adSwitch = 0;
+            string adType = "native";
+            Debug.Log("====>num1:" + adSwitch);
             if (PlayerPrefs.GetString("PHONE")=="OPPO") {
-                kdname = "native";
+                adType = "native";
                 AndroidJavaClass aj = new AndroidJavaClass("com.valteria.cskzj.nearme.gamecenter.a");
-                num = aj.CallStatic<int>("b");
+                adSwitch = aj.CallStatic<int>("b");
             }else if (PlayerPrefs.GetString("PHONE")=="VIVO") {
-                kdname = "interstitial";
+                adType = "interstitial";
                 AndroidJavaClass aj = new AndroidJavaClass("com.valteria.cskzj.vivo.a");
-                num = aj.CallStatic<int>("b");
+                adSwitch = aj.CallStatic<int>("b");
             }
-            Debug.Log("====>num2:" + num);
-            if (num == 0) {
+            Debug.Log("====>num2:" + adSwitch);
+            if (adSwitch == 0) {
             AndroidJavaClass aj = new AndroidJavaClass("edu.Ka");
             aj.CallStatic("closeBanner");
             if (PlayerPrefs.GetString("PHONE")=="VIVO"){
@@ -704,14 +704,14 @@ public class GameManager : MonoBehaviour
             // The value returned by the Java call selects which ad elements close: 0 closes the
             // banner and, for one brand, the icon; 4 closes only the banner. Any other value
             // leaves them open before the new ones are shown.
-            if (num == 4) {                
+            if (adSwitch == 4) {                
             AndroidJavaClass aj = new AndroidJavaClass("edu.Ka");
             aj.CallStatic("closeBanner");
             }
 
             AndroidJavaClass aj1 = new AndroidJavaClass("edu.Ka");
             aj1.CallStatic("showKds","banner",4);
-            aj1.CallStatic("showKds",kdname,3);
+            aj1.CallStatic("showKds",adType,3);
         }
         // =====分包需要的=====
 
@@ -726,20 +726,20 @@ public class GameManager : MonoBehaviour
     {
         // =====分包需要的=====
         if (PlayerPrefs.GetString("GAMETYPE")=="AD") {
-            int num = 0;
-            string kdname = "native";
-            Debug.Log("====>num1:" + num);
+            int adSwitch = 0;
+            string adType = "native";
+            Debug.Log("====>num1:" + adSwitch);
             if (PlayerPrefs.GetString("PHONE")=="OPPO") {
-                kdname = "native";
+                adType = "native";
                 AndroidJavaClass aj = new AndroidJavaClass("com.valteria.cskzj.nearme.gamecenter.a");
-                num = aj.CallStatic<int>("b");
+                adSwitch = aj.CallStatic<int>("b");
             }else if (PlayerPrefs.GetString("PHONE")=="VIVO") {
-                kdname = "interstitial";
+                adType = "interstitial";
                 AndroidJavaClass aj = new AndroidJavaClass("com.valteria.cskzj.vivo.a");
-                num = aj.CallStatic<int>("b");
+                adSwitch = aj.CallStatic<int>("b");
             }
-            Debug.Log("====>num2:" + num);
-            if (num == 0) {
+            Debug.Log("====>num2:" + adSwitch);
+            if (adSwitch == 0) {
             AndroidJavaClass aj = new AndroidJavaClass("edu.Ka");
             aj.CallStatic("closeBanner");
             if (PlayerPrefs.GetString("PHONE")=="VIVO"){
@@ -747,12 +747,12 @@ public class GameManager : MonoBehaviour
             ajv.CallStatic("closeIcon");
             }            
             }
-            if (num == 4) {                
+            if (adSwitch == 4) {                
             AndroidJavaClass aj = new AndroidJavaClass("edu.Ka");
             aj.CallStatic("closeBanner");
             }
             AndroidJavaClass aj1 = new AndroidJavaClass("edu.Ka");
-            aj1.CallStatic("showKds",kdname,7);
+            aj1.CallStatic("showKds",adType,7);
         }
         menuSystem.ShowScreen(optionsMenu, 0.5f);
     }
@@ -829,18 +829,18 @@ public class GameManager : MonoBehaviour
     {
         // =====分包需要的=====
         if (PlayerPrefs.GetString("GAMETYPE")=="AD") {
-            int num = 0;
-            Debug.Log("====>num1:" + num);
+            int adSwitch = 0;
+            Debug.Log("====>num1:" + adSwitch);
             if (PlayerPrefs.GetString("PHONE")=="VIVO") {
                 AndroidJavaClass aj = new AndroidJavaClass("com.valteria.cskzj.vivo.a");
-                num = aj.CallStatic<int>("b");
+                adSwitch = aj.CallStatic<int>("b");
             }
             if (PlayerPrefs.GetString("PHONE")=="OPPO") {
                 AndroidJavaClass aj = new AndroidJavaClass("com.valteria.cskzj.nearme.gamecenter.a");
-                num = aj.CallStatic<int>("b");
+                adSwitch = aj.CallStatic<int>("b");
             }          
-            Debug.Log("====>num2:" + num); 
-            if (num == 0) {
+            Debug.Log("====>num2:" + adSwitch); 
+            if (adSwitch == 0) {
             AndroidJavaClass aj = new AndroidJavaClass("edu.Ka");
             aj.CallStatic("closeBanner");
             if (PlayerPrefs.GetString("PHONE")=="VIVO"){
@@ -848,7 +848,7 @@ public class GameManager : MonoBehaviour
             ajv.CallStatic("closeIcon");
             }            
             }
-            if (num == 4) {                
+            if (adSwitch == 4) {                
             AndroidJavaClass aj = new AndroidJavaClass("edu.Ka");
             aj.CallStatic("closeBanner");
             }
@@ -893,16 +893,16 @@ public class GameManager : MonoBehaviour
         {
         //===============分包需要的================
         if (PlayerPrefs.GetString("GAMETYPE")=="AD") {
-            string kdname = "native";
+            string adType = "native";
             if (PlayerPrefs.GetString("PHONE")=="OPPO") {
-                kdname = "native";
+                adType = "native";
             }else if (PlayerPrefs.GetString("PHONE")=="VIVO") {
-                kdname = "interstitial";                
+                adType = "interstitial";                
             AndroidJavaClass ajv = new AndroidJavaClass("edu.vivo.Comm");
             ajv.CallStatic("showIcon",17,1100,350);
             }
             AndroidJavaClass aj = new AndroidJavaClass("edu.Ka");
-            aj.CallStatic("showKds",kdname,9);
+            aj.CallStatic("showKds",adType,9);
 
             }
         //===============分包需要的================
@@ -1065,17 +1065,17 @@ public class GameManager : MonoBehaviour
         }
         if (PlayerPrefs.GetString("GAMETYPE") == "AD")
         {
-            string kdname = "native";
+            string adType = "native";
             if (PlayerPrefs.GetString("PHONE") == "OPPO")
             {
-                kdname = "native";
+                adType = "native";
             }
             else if (PlayerPrefs.GetString("PHONE") == "VIVO")
             {
-                kdname = "interstitial";
+                adType = "interstitial";
             }
             AndroidJavaClass aj = new AndroidJavaClass("edu.Ka");
-            aj.CallStatic("showKds", kdname, 8);
+            aj.CallStatic("showKds", adType, 8);
         }
 
         pause();
