@@ -78,10 +78,10 @@ public class PlayerInput : MonoBehaviour
             {
                 if (touch.position.y < 0.75f * Screen.height)
                 {
-                    int something = (touch.position.x < 0.5f * Screen.width) ? -1 : 1;
+                    int side = (touch.position.x < 0.5f * Screen.width) ? -1 : 1;
 
-                    rightTouch |= (something == 1);
-                    leftTouch |= (something == -1);
+                    rightTouch |= (side == 1);
+                    leftTouch |= (side == -1);
                 }
             }
         }
@@ -122,12 +122,12 @@ public class PlayerInput : MonoBehaviour
     /// </summary>
     bool isDirectionChangeAbleFun()
     {
-        bool two;
+        bool oppositeSideFree;
 
-        two = (touch == -1 && !(rightTouch)) || (touch == 1 && !(leftTouch)) || (touch == 0);
-        bool four = (lastLeftTouch && !(leftTouch)) || (lastRightTouch && !(rightTouch));
+        oppositeSideFree = (touch == -1 && !(rightTouch)) || (touch == 1 && !(leftTouch)) || (touch == 0);
+        bool sideReleased = (lastLeftTouch && !(leftTouch)) || (lastRightTouch && !(rightTouch));
 
-        return two || four;
+        return oppositeSideFree || sideReleased;
 
     }
 
@@ -155,9 +155,9 @@ public class PlayerInput : MonoBehaviour
                     if (touch.position.y < 0.75f * Screen.height)
                     {
 
-                        int something = (touch.position.x < 0.5f * Screen.width) ? -1 : 1;
+                        int side = (touch.position.x < 0.5f * Screen.width) ? -1 : 1;
         
-                        if (Mathf.Approximately(Mathf.Sign(something), Mathf.Sign(direction)))
+                        if (Mathf.Approximately(Mathf.Sign(side), Mathf.Sign(direction)))
                         {
                             result = new Touch3D();
                             result.pressure = touch.pressure;
