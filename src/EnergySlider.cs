@@ -1,4 +1,3 @@
-#pragma warning disable CS0168
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,10 +32,10 @@ public class EnergySlider : MonoBehaviour {
 
     void Update () {
 
-        float prespGage = playerEnergy.GetEnergyAmount();
-        slider.value = prespGage;
+        float energyAmount = playerEnergy.GetEnergyAmount();
+        slider.value = energyAmount;
 
-        if (prespGage < empty)
+        if (energyAmount < empty)
         {
             // While change is negative the fill is hidden and the low-energy warning goes off only
             // if energyFactor is at least 1; while positive the fill shows and the warning turns

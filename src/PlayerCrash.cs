@@ -38,11 +38,11 @@ public class PlayerCrash : MonoBehaviour
 
         if (explosion)
         {
-            for (var num = 0; num < shipColors.Length; num++)
+            for (var i = 0; i < shipColors.Length; i++)
             {
                 // The colour is set on the source system before each Instantiate, so each clone
                 // takes its own colour.
-                collisionParticles.startColor = shipColors[num];
+                collisionParticles.startColor = shipColors[i];
 
                 Object explosionClone = Instantiate(collisionParticles.gameObject, explosionPos, Quaternion.identity);
 
