@@ -258,8 +258,7 @@ public class PlayerControl : MonoBehaviour
         // This is exactly the same as the movement, except we're directly asigning a rotation instead of creating a force.
         float angle = -visualPressTime * tiltAngle * energyFactor;
 
-        float speed = tiltSpeed;
-        horizontalTilt = Mathf.Lerp(horizontalTilt, angle, speed * Time.deltaTime * PowerupManager.GetSharpTurnMultiplier());
+        horizontalTilt = Mathf.Lerp(horizontalTilt, angle, tiltSpeed * Time.deltaTime * PowerupManager.GetSharpTurnMultiplier());
         horizontalTilt *= inputMultiplier;
         Vector3 rot = transform.eulerAngles;
 
