@@ -429,7 +429,7 @@ public class LevelManager : MonoBehaviour {
 
 
     private void checkActiveBlockPosition() {
-        for (int i = 0; i < activeBlocks.Count/(int)SECTION_IN_ROW; i++) {
+        for (int i = 0; i < activeBlocks.Count/SECTION_IN_ROW; i++) {
             var dir = setDirectionForReposition(i);
             if (dir != 0)
                 blockReposition(dir, i);
@@ -597,7 +597,7 @@ public class LevelManager : MonoBehaviour {
         // to 2, so they form the new oldest row. Id 990 plus the level must exist in the current
         // level's prefabs and stay below 1000 to fit the table.
         for (int i = -size; i <= size; i++) {
-            GameObject emptyPlane = FindFirstDisactivSection(990 + currentLVL);
+            GameObject emptyPlane = FindFirstDisactivSection(EMPTY_PLANE_ID + currentLVL);
             var start_xPos = player.transform.position.x + i * emptyPlane.GetComponent<BlockDetails>().GetWidth();
             // Placed just behind the oldest block: a rear edge at z 0 and a plane length of 20 put
             // the plane centre at z -10.

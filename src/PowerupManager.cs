@@ -50,7 +50,7 @@ public class PowerupManager : MonoBehaviour
         {
             if (pickup.IsPickup)
             {
-                pickUpList.Add((Pickup)pickup);
+                pickUpList.Add(pickup);
             }
         }
     }

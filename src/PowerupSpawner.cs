@@ -56,7 +56,7 @@ public class PowerupSpawner : MonoBehaviour
     GameObject spawn(Pickup pickup, PowerUpsBank powerUpBank, int pointsNumber)
     {
         GameObject tempObject = null;
-        var probability = (float)pickup.AmountPerSection / pointsNumber;
+        var probability = pickup.AmountPerSection / pointsNumber;
         var rand = Random.Range(0f, 1f);
         if (rand < probability)
         {
