@@ -251,8 +251,7 @@ public class PadMenu : MonoBehaviour
 			{
 				while (enumerator.MoveNext())
 				{
-					object obj = enumerator.Current;
-					Transform transform = (Transform)obj;
+					Transform transform = (Transform)enumerator.Current;
 					if (transform.tag == "Highlight")
 					{
 						transform.gameObject.SetActive(true);
@@ -281,8 +280,7 @@ public class PadMenu : MonoBehaviour
 		{
 			while (enumerator.MoveNext())
 			{
-				object obj = enumerator.Current;
-				Transform transform = (Transform)obj;
+				Transform transform = (Transform)enumerator.Current;
 				if (transform.tag == "Highlight")
 				{
 					transform.gameObject.SetActive(false);
@@ -387,7 +385,7 @@ public class PadMenu : MonoBehaviour
 				this.HandleRight();
 				this.HighlightOn();
 			}
-			else if ((double)this.padController.getAnalog(ControllerAnalogs.RIGHTX) > 0.5 && this.analogEnable)
+			else if (this.padController.getAnalog(ControllerAnalogs.RIGHTX) > 0.5 && this.analogEnable)
 			{
 				this.HighlightOff();
 				this.HandleRight();
@@ -395,7 +393,7 @@ public class PadMenu : MonoBehaviour
 				Game_Invoker.InvokeDelayed(new Invokable(this.AnalogEnable), 0.3f);
 				this.HighlightOn();
 			}
-			else if ((double)this.padController.getAnalog(ControllerAnalogs.LEFTX) > 0.5 && this.analogEnable)
+			else if (this.padController.getAnalog(ControllerAnalogs.LEFTX) > 0.5 && this.analogEnable)
 			{
 				this.HighlightOff();
 				this.HandleRight();
@@ -409,7 +407,7 @@ public class PadMenu : MonoBehaviour
 				this.HandleLeft();
 				this.HighlightOn();
 			}
-			else if ((double)this.padController.getAnalog(ControllerAnalogs.RIGHTX) < -0.5 && this.analogEnable)
+			else if (this.padController.getAnalog(ControllerAnalogs.RIGHTX) < -0.5 && this.analogEnable)
 			{
 				this.HighlightOff();
 				this.HandleLeft();
@@ -417,7 +415,7 @@ public class PadMenu : MonoBehaviour
 				Game_Invoker.InvokeDelayed(new Invokable(this.AnalogEnable), 0.3f);
 				this.HighlightOn();
 			}
-			else if ((double)this.padController.getAnalog(ControllerAnalogs.LEFTX) < -0.5 && this.analogEnable)
+			else if (this.padController.getAnalog(ControllerAnalogs.LEFTX) < -0.5 && this.analogEnable)
 			{
 				this.HighlightOff();
 				this.HandleLeft();
@@ -431,7 +429,7 @@ public class PadMenu : MonoBehaviour
 				this.HandleUp();
 				this.HighlightOn();
 			}
-			else if ((double)this.padController.getAnalog(ControllerAnalogs.RIGHTY) < -0.5 && this.analogEnable)
+			else if (this.padController.getAnalog(ControllerAnalogs.RIGHTY) < -0.5 && this.analogEnable)
 			{
 				this.HighlightOff();
 				this.HandleUp();
@@ -439,7 +437,7 @@ public class PadMenu : MonoBehaviour
 				Game_Invoker.InvokeDelayed(new Invokable(this.AnalogEnable), 0.3f);
 				this.HighlightOn();
 			}
-			else if ((double)this.padController.getAnalog(ControllerAnalogs.LEFTY) < -0.5 && this.analogEnable)
+			else if (this.padController.getAnalog(ControllerAnalogs.LEFTY) < -0.5 && this.analogEnable)
 			{
 				this.HighlightOff();
 				this.HandleUp();
@@ -453,7 +451,7 @@ public class PadMenu : MonoBehaviour
 				this.HandleDown();
 				this.HighlightOn();
 			}
-			else if ((double)this.padController.getAnalog(ControllerAnalogs.RIGHTY) > 0.5 && this.analogEnable)
+			else if (this.padController.getAnalog(ControllerAnalogs.RIGHTY) > 0.5 && this.analogEnable)
 			{
 				this.HighlightOff();
 				this.HandleDown();
@@ -461,7 +459,7 @@ public class PadMenu : MonoBehaviour
 				Game_Invoker.InvokeDelayed(new Invokable(this.AnalogEnable), 0.3f);
 				this.HighlightOn();
 			}
-			else if ((double)this.padController.getAnalog(ControllerAnalogs.LEFTY) > 0.5 && this.analogEnable)
+			else if (this.padController.getAnalog(ControllerAnalogs.LEFTY) > 0.5 && this.analogEnable)
 			{
 				this.HighlightOff();
 				this.HandleDown();

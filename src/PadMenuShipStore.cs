@@ -139,11 +139,9 @@ public class PadMenuShipStore : MonoBehaviour
     /// </summary>
     int GetInput()
     {
-        int ret;
-        int x = GetSingleInput(padController.getAnalog(ControllerAnalogs.LEFTY));
-        int y = GetSingleInput(padController.getAnalog(ControllerAnalogs.RIGHTY));
-        ret = x + y;
-        return ret;
+        int leftStick = GetSingleInput(padController.getAnalog(ControllerAnalogs.LEFTY));
+        int rightStick = GetSingleInput(padController.getAnalog(ControllerAnalogs.RIGHTY));
+        return leftStick + rightStick;
     }
 
 
@@ -627,7 +625,7 @@ public class PadMenuShipStore : MonoBehaviour
     {
         if (buttons[index] != null)
         {
-            return (PadButtonShipStore)buttons[index].GetComponent<PadButtonShipStore>();
+            return buttons[index].GetComponent<PadButtonShipStore>();
         }
         return Selected;
     }
@@ -639,7 +637,7 @@ public class PadMenuShipStore : MonoBehaviour
     {
         if (buttons[index] != null)
         {
-            return (PadButtonShipStore)buttons[index].GetComponent<PadButtonShipStore>();
+            return buttons[index].GetComponent<PadButtonShipStore>();
         }
         return null;
     }
