@@ -149,14 +149,13 @@ public class TimeFromReboot : MonoBehaviour
 
 	public void ChooseNewTime(bool wasApplied)
 	{
-		float num = 0f;
 		// Minutes are drawn from the apply or the skip range, and the count starts from the whole
 		// wait. A zero draw leaves the timer and stored values untouched.
-		num = ((!wasApplied) ? UnityEngine.Random.Range(minTimeToCountWhenSkip, maxTimeToCountWhenSkip) : UnityEngine.Random.Range(minTimeToCountWhenApply, maxTimeToCountWhenApply));
-		if (!Mathf.Approximately(num, 0f))
+		float minutes = ((!wasApplied) ? UnityEngine.Random.Range(minTimeToCountWhenSkip, maxTimeToCountWhenSkip) : UnityEngine.Random.Range(minTimeToCountWhenApply, maxTimeToCountWhenApply));
+		if (!Mathf.Approximately(minutes, 0f))
 		{
-			nextFreeGiftTime = timeFromLastReboot + GetInMiliseconds(num);
-			timeToWait = GetInMiliseconds(num);
+			nextFreeGiftTime = timeFromLastReboot + GetInMiliseconds(minutes);
+			timeToWait = GetInMiliseconds(minutes);
 			timeSpan = TimeSpan.FromMilliseconds(timeToWait);
 			isDone = false;
 			counting = true;
@@ -185,16 +184,15 @@ public class TimeFromReboot : MonoBehaviour
 			// never exceeds timeToWait.
 			if (nextFreeGiftTime > timeFromLastReboot + timeToWait)
 			{
-				float num = timeToWait - timeFromLastReboot;
-				num = Mathf.Clamp(num, 0f, timeToWait);
-				nextFreeGiftTime = timeFromLastReboot + num;
-				num = nextFreeGiftTime - timeFromLastReboot;
-				timeSpan = TimeSpan.FromMilliseconds(num);
+				float remaining = timeToWait - timeFromLastReboot;
+				remaining = Mathf.Clamp(remaining, 0f, timeToWait);
+				nextFreeGiftTime = timeFromLastReboot + remaining;
+				remaining = nextFreeGiftTime - timeFromLastReboot;
+				timeSpan = TimeSpan.FromMilliseconds(remaining);
 			}
 			else
 			{
-				float num2 = nextFreeGiftTime - timeFromLastReboot;
-				timeSpan = TimeSpan.FromMilliseconds(num2);
+				timeSpan = TimeSpan.FromMilliseconds(nextFreeGiftTime - timeFromLastReboot);
 			}
 			counting = true;
 			isDone = false;
@@ -229,15 +227,13 @@ public class TimeFromReboot : MonoBehaviour
 
 	private void setTimeText(string time)
 	{
-		if ((bool)timeText)
+		if (timeText)
 		{
 			timeText.text = time;
 			// Expects a non-negative span under 10 hours. "01:05:09" shows "1:05:09" and
 			// "00:05:09" shows "05:09".
-			bool flag = time[1] > '0';
-			string text = null;
-			text = ((!flag) ? time.Substring(3, 5) : time.Substring(1, 7));
-			timeText.text = text;
+			bool hasHours = time[1] > '0';
+			timeText.text = ((!hasHours) ? time.Substring(3, 5) : time.Substring(1, 7));
 		}
 	}
 }
