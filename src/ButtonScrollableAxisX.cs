@@ -13,7 +13,7 @@ public class ButtonScrollableAxisX : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		shopScroll = GetComponent<ShopScroll>();
-		tolerateDistance *= Screen.width / (float)GameManager.ReferenceResoultion.x;
+		tolerateDistance *= Screen.width / GameManager.ReferenceResoultion.x;
 	}
 
 	public void StartDrag()

@@ -21,7 +21,7 @@ public class RateMe : MonoBehaviour
 	private void Update()
 	{
 		// Rounded up every frame: 12.1 is shown as 13.
-		this.distanceText.text = Mathf.CeilToInt((float)GameManager.LevelManager.TotalDistance) + "米";
+		this.distanceText.text = Mathf.CeilToInt(GameManager.LevelManager.TotalDistance) + "米";
 	}
 
 	public void RateMeButtonClicked()

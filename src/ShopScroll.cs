@@ -122,7 +122,7 @@ public class ShopScroll : MonoBehaviour {
 
 			Vector3 from = item.position;
 			Vector3 to = snapPoint.position;
-			Vector3 toPos = Vector3.Lerp(from, to, Screen.currentResolution.width / (float)GameManager.ReferenceResoultion.x * snapSpeed* Time.deltaTime);
+			Vector3 toPos = Vector3.Lerp(from, to, Screen.currentResolution.width / GameManager.ReferenceResoultion.x * snapSpeed* Time.deltaTime);
 
 			Vector3 diff = toPos - item.position;
 			diff.y = 0;
