@@ -32,8 +32,8 @@ public class RateMeLikeMe : Singleton<RateMeLikeMe> {
         var elapsedSinceFirstInstall = new System.TimeSpan(now - firstInstallTime);
         
         //second
-        long oneSecond = 3600L;
-	    long oneDay = oneSecond *24;
+        long oneHour = 3600L;
+	    long oneDay = oneHour *24;
         
         //the last time it's shown
         long lastShownTime = long.Parse(PlayerPrefs.GetString("_rateMeLastTime","0"));
