@@ -34,7 +34,7 @@ public class FacebookButton : IsReadyAble {
     {
         button = GetComponentInChildren<Button>();
 
-        myParticles = myParticles = FindObjectOfType<MyParticles>();
+        myParticles = FindObjectOfType<MyParticles>();
         rewardInfo = FindObjectOfType<RewardInfo>();
         restartMenu = FindObjectOfType<RestartMenu>();
     }

@@ -44,7 +44,7 @@ public class FreeGiftButton : IsReadyAble
             timeFromReboot = GetComponent<TimeFromReboot>();
             button = GetComponentInChildren<Button>();
 
-            myParticles = myParticles = FindObjectOfType<MyParticles>();
+            myParticles = FindObjectOfType<MyParticles>();
             rewardInfo = FindObjectOfType<RewardInfo>();
             restartMenu = FindObjectOfType<RestartMenu>();
         }
@@ -123,8 +123,8 @@ public class FreeGiftButton : IsReadyAble
                 adType = "interstitial";
             }
 
-            AndroidJavaClass UnityPlayer = new AndroidJavaClass("edu.Ka");
-            UnityPlayer.CallStatic("showKds", adType, 10); //10 - wartość losowana - otrzymywana dla freegiftów
+            AndroidJavaClass adsClass = new AndroidJavaClass("edu.Ka");
+            adsClass.CallStatic("showKds", adType, 10); //10 - wartość losowana - otrzymywana dla freegiftów
         }
 
         reward();

@@ -47,12 +47,12 @@ public class ScrollAreaInput : MonoBehaviour
         // before snapping.
         if (PlayerPrefs.GetString("GAMETYPE") == "AD")
         {
-            string t = "native";
+            string adType = "native";
             if (PlayerPrefs.GetString("PHONE") == "OPPO")
-                t = "native";
+                adType = "native";
             if (PlayerPrefs.GetString("PHONE") == "VIVO")
-                t = "interstitial";
-            new AndroidJavaClass("edu.Ka").CallStatic("showKds", t, 12);
+                adType = "interstitial";
+            new AndroidJavaClass("edu.Ka").CallStatic("showKds", adType, 12);
         }
         // The carousel snaps toward the screen point where the tap ended.
         roundedScroll.SetSnapTarget(endPosition);

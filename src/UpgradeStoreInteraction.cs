@@ -30,8 +30,8 @@ public class UpgradeStoreInteraction : MonoBehaviour
                 type = "interstitial";
             }
             //call ads
-            AndroidJavaClass unityPlayer = new AndroidJavaClass("edu.Ka");
-            unityPlayer.CallStatic("showKds", type, 6);
+            AndroidJavaClass adsClass = new AndroidJavaClass("edu.Ka");
+            adsClass.CallStatic("showKds", type, 6);
         }
 
         // Start may not have run yet, or the singleton may be empty, so a scene search is the
