@@ -82,14 +82,12 @@ public class GraphicObjectsFader : MonoBehaviour
             // Divide by the duration to normalize the procedural loop.
             t /= fadeTime;
             // Finally, evaluate the whole thing on the current lerped value.
-            float tt = fadingCurve.Evaluate(t);
-            currentColor = Color.Lerp(from, to, tt);
+            currentColor = Color.Lerp(from, to, fadingCurve.Evaluate(t));
             
 
             for (int i = 0; i < images_textsToFade.Length; i++)
             {
-                var tempColor = currentColor;
-                images_textsToFade[i].color = tempColor;
+                images_textsToFade[i].color = currentColor;
             }
 
             yield return null;
