@@ -25,7 +25,7 @@ public class ScrollAreaManager : MonoBehaviour
     private bool inputEnded;
     private bool inputNow;
     private bool touchInput;
-    private bool enabled = true;
+    private bool scrollEnabled = true;
 
     void Awake()
     {
@@ -41,7 +41,7 @@ public class ScrollAreaManager : MonoBehaviour
 
     void Update()
     {
-        if (!enabled)
+        if (!scrollEnabled)
             return;
         // Only touch input is polled; PCInput is never called here, so lastPosition is never
         // updated by this path.
@@ -162,7 +162,7 @@ public class ScrollAreaManager : MonoBehaviour
     /// </summary>
     public void SetEnabled(bool value)
     {
-        enabled = value;
+        scrollEnabled = value;
         if (scrollAreaInput != null)
             scrollAreaInput.enabled = value;
     }
