@@ -48,11 +48,11 @@ public class BuyButtonsVisual : MonoBehaviour {
 		if(actualWorldItemInfo == null || item.worldID != actualWorldItemInfo.worldID){
 			actualWorldItemInfo = GameManager.WorldsInfo.GetWorldItemInfo(item.worldID);
 
-			WorldItemInteraction actualWorldItemInteraction = worldSelectManager.GetWorldItemInteraction(actualWorldItemInfo.worldID);
+			WorldItemInteraction worldInteraction = worldSelectManager.GetWorldItemInteraction(actualWorldItemInfo.worldID);
 
-			coinPriceText.text = actualWorldItemInteraction.priceCoins.ToString();
-			distanceText.text = actualWorldItemInteraction.distanceToWin.ToString() + " 米";
-			if(actualWorldItemInteraction.worldID > 1){
+			coinPriceText.text = worldInteraction.priceCoins.ToString();
+			distanceText.text = worldInteraction.distanceToWin.ToString() + " 米";
+			if(worldInteraction.worldID > 1){
 				worldText.text = worldSelectManager.GetWorldItemInteraction(actualWorldItemInfo.worldID-1).name;
 			}
 

@@ -178,10 +178,10 @@ public class ShipStoreManager : Singleton<ShipStoreManager>
     public void TryGoToWorldScreen(ShipEnum shipEnum)
     {
         ShipItemInfo shipItemInfo = GameManager.ShipsInfo.GetShipItemInfo(shipEnum);
-        ShipStoreInteraction collider = roundedScroll.GetClosestCenterItem().GetComponent<ShipStoreInteraction>();
+        ShipStoreInteraction centerItem = roundedScroll.GetClosestCenterItem().GetComponent<ShipStoreInteraction>();
         // Leaves the shop only when the requested ship is bought and is the item centred in the
         // scroll.
-        if (shipItemInfo.isBought && collider.shipEnum == shipEnum)
+        if (shipItemInfo.isBought && centerItem.shipEnum == shipEnum)
         {
             OnShopExit();
             GameManager.OnShowWorldSelectionPressedStatic();
@@ -246,8 +246,8 @@ public class ShipStoreManager : Singleton<ShipStoreManager>
 
     public void OnShopExitConfirmed()
     {
-        var shipStoreVisual = roundedScroll.GetClosestCenterItem();
-        ShipEnum shipChosen = shipStoreVisual.GetComponent<ShipStoreVisual>().shipEnum;
+        var centerItem = roundedScroll.GetClosestCenterItem();
+        ShipEnum shipChosen = centerItem.GetComponent<ShipStoreVisual>().shipEnum;
         ShipItemInfo shipItemInfo = GameManager.ShipsInfo.GetShipItemInfo(shipChosen);
         // Only a bought ship becomes active. Otherwise the previous active ship stays.
         if (shipItemInfo.isBought)
