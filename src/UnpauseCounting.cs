@@ -19,7 +19,7 @@ public class UnpauseCounting : MonoBehaviour
 
 	private float defaultScaleY;
 
-	private int i;
+	private int digitIndex;
 
 	private bool counterStarted;
 
@@ -30,8 +30,7 @@ public class UnpauseCounting : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		GameObject[] array = numbers;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in numbers)
 		{
 			gameObject.SetActive(false);
 			defaultScaleX = gameObject.transform.localScale.x;
@@ -45,8 +44,7 @@ public class UnpauseCounting : MonoBehaviour
 		{
 			return;
 		}
-		GameObject[] array = objectsToDesactivate;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject gameObject in objectsToDesactivate)
 		{
 			gameObject.SetActive(false);
 		}
@@ -69,22 +67,22 @@ public class UnpauseCounting : MonoBehaviour
 		{
 			// The background is hidden during the countdown. Reset restores alpha 0.82.
 			background.GetComponent<Image>().color = new Color(background.GetComponent<Image>().color.r, background.GetComponent<Image>().color.g, background.GetComponent<Image>().color.b, 0f);
-			numbers[i].SetActive(true);
-			numbers[i].transform.localScale = new Vector2(Mathf.Lerp(defaultScaleX, 0f, scaleCounter), Mathf.Lerp(defaultScaleY, 0f, scaleCounter));
+			numbers[digitIndex].SetActive(true);
+			numbers[digitIndex].transform.localScale = new Vector2(Mathf.Lerp(defaultScaleX, 0f, scaleCounter), Mathf.Lerp(defaultScaleY, 0f, scaleCounter));
 			if (scaleCounter >= 0.99f)
 			{
 				scaleCounter = 0f;
 				// numbers needs at least three entries. After the third, Reset runs 0.2 s later,
 				// and unpause stays false meanwhile so no digit is redrawn.
-				if (i == 2)
+				if (digitIndex == 2)
 				{
 					unpause = false;
 					Game_Invoker.InvokeDelayed(Reset, 0.2f);
-					i = 0;
+					digitIndex = 0;
 				}
 				else
 				{
-					i++;
+					digitIndex++;
 				}
 			}
 		}
@@ -106,14 +104,13 @@ public class UnpauseCounting : MonoBehaviour
 		unpause = true;
 		counterStarted = false;
 		scaleCounter = 0f;
-		i = 0;
-		GameObject[] array = objectsToDesactivate;
-		foreach (GameObject gameObject in array)
+		digitIndex = 0;
+		foreach (GameObject gameObject in objectsToDesactivate)
 		{
 			gameObject.SetActive(true);
 		}
 		hudPadMenu.enabled = true;
 		pauseButton.SetActive(true);
-		background.GetComponent<Image>().color = new Color(background.GetComponent<Image>().color.r, background.GetComponent<Image>().color.g, background.GetComponent<Image>().color.b, 41f / 50f);
+		background.GetComponent<Image>().color = new Color(background.GetComponent<Image>().color.r, background.GetComponent<Image>().color.g, background.GetComponent<Image>().color.b, 0.82f);
 	}
 }
