@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.EventSystems: the pointer handler interfaces and their event data. The
-// host's click (UnityHost.Click) calls them as the event system would for a tap on the object.
+// host's click (example/Commands.cs) calls them as the event system would for a tap on the object.
 namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler { }
