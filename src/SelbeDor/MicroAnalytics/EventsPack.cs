@@ -53,7 +53,7 @@ namespace SelbeDor.MicroAnalytics
 		{
 			get
 			{
-				return (string)rootNode[USER_ID_KEYWORD];
+				return rootNode[USER_ID_KEYWORD];
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace SelbeDor.MicroAnalytics
 		{
 			get
 			{
-				return (string)rootNode[GAME_ID_KEYWORD];
+				return rootNode[GAME_ID_KEYWORD];
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace SelbeDor.MicroAnalytics
 		{
 			get
 			{
-				return (string)rootNode[APP_VERSION_KEYWORD];
+				return rootNode[APP_VERSION_KEYWORD];
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace SelbeDor.MicroAnalytics
 		{
 			get
 			{
-				return (string)rootNode[SESSION_ID];
+				return rootNode[SESSION_ID];
 			}
 		}
 

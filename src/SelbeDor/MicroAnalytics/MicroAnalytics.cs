@@ -207,8 +207,7 @@ namespace SelbeDor.MicroAnalytics
 			// returned, so the next call moves on to the following id.
 			if (!isOptOut && firstPackId < currentPackId)
 			{
-				string jSON = PlayerPrefs.GetString(PACK_CONTENTS_PREFIX + firstPackId, string.Empty);
-				EventsPack eventsPack = new EventsPack(jSON);
+				EventsPack eventsPack = new EventsPack(PlayerPrefs.GetString(PACK_CONTENTS_PREFIX + firstPackId, string.Empty));
 				if (eventsPack.Length > 0)
 				{
 					return eventsPack;
@@ -234,8 +233,7 @@ namespace SelbeDor.MicroAnalytics
 			// currentPackId.
 			if (firstPackId < currentPackId)
 			{
-				string text = PlayerPrefs.GetString(PACK_CONTENTS_PREFIX + firstPackId, string.Empty);
-				Debug.Log(text);
+				Debug.Log(PlayerPrefs.GetString(PACK_CONTENTS_PREFIX + firstPackId, string.Empty));
 				firstPackId++;
 				PlayerPrefs.SetInt(FIRST_PACK_ID, firstPackId);
 				PlayerPrefs.DeleteKey(PACK_CONTENTS_PREFIX + (firstPackId - 1));
