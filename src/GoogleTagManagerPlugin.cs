@@ -119,7 +119,7 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
         else
         {
             string expID = PlayerPrefs.GetString("GTM_EXP_ID");
-            PushValueToDataLayer("expID", expID.ToString());
+            PushValueToDataLayer("expID", expID);
             LoadContainer();
         }
 
@@ -217,8 +217,7 @@ public class GoogleTagManagerPlugin : Singleton<GoogleTagManagerPlugin>
         }
         else
         {
-            T result = default(T);
-            return result;
+            return default(T);
         }
     }
 
