@@ -210,17 +210,17 @@ public class SaveLoadManager : Singleton<SaveLoadManager>{
 	
 	public SaveData GetLocalSaveData()
 	{
-		SaveData SaveData = new SaveData();
+		SaveData saveData = new SaveData();
 		
-		SaveData.worldsInfo = GameManager.WorldsInfo;
-		SaveData.shipsInfo = GameManager.ShipsInfo;
-		SaveData.coins = GameManager.TotalCredits;
+		saveData.worldsInfo = GameManager.WorldsInfo;
+		saveData.shipsInfo = GameManager.ShipsInfo;
+		saveData.coins = GameManager.TotalCredits;
 
 		// Formatted with the current culture. These strings take no part in the comparison.
-		SaveData.date = DateTime.Now.ToShortDateString(); // short date string
-		SaveData.time = DateTime.Now.ToLongTimeString(); // long time string
+		saveData.date = DateTime.Now.ToShortDateString(); // short date string
+		saveData.time = DateTime.Now.ToLongTimeString(); // long time string
 
-		return SaveData;
+		return saveData;
 	}
 
 	// return cloud data only if it is in conflict and we need to show it at first launch after cloud load

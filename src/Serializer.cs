@@ -51,8 +51,7 @@ public class Serializer
 		{
 			xmlSerializer.Serialize(memoryStream, instance);
 
-			string result = System.Text.Encoding.UTF8.GetString(memoryStream.ToArray());
-			return result;
+			return System.Text.Encoding.UTF8.GetString(memoryStream.ToArray());
 		}
 	}
 
