@@ -10,34 +10,34 @@ public class RankingUpdater : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        int score = PlayerPrefsAdapter.GetWorldDistanceRank(GameManager.SelectedWorldID);
-        holder.SetActive(Singleton<RankingCloudAdapter>.Instance.p_rankingInstance.p_IsAuthenticated && score > 0);
-        text.text = PlaceInRanking(score);
+        int rank = PlayerPrefsAdapter.GetWorldDistanceRank(GameManager.SelectedWorldID);
+        holder.SetActive(Singleton<RankingCloudAdapter>.Instance.p_rankingInstance.p_IsAuthenticated && rank > 0);
+        text.text = PlaceInRanking(rank);
         worldNamer.SetString(GameManager.SelectedWorldID);
     }
 
-    public static string PlaceInRanking(int score)
+    public static string PlaceInRanking(int rank)
     {
         string ordinalIndicator = string.Empty;
-        double result = score;
+        double result = rank;
 
-        if (score % 10 == 1)
+        if (rank % 10 == 1)
         {
-            if (score % 100 < 10 || score % 100 > 20)
+            if (rank % 100 < 10 || rank % 100 > 20)
                 ordinalIndicator = "st";
             else
                 ordinalIndicator = "th";
         }
-        else if (score % 10 == 2)
+        else if (rank % 10 == 2)
         {
-            if (score % 100 < 10 || score % 100 > 20)
+            if (rank % 100 < 10 || rank % 100 > 20)
                 ordinalIndicator = "nd";
             else
                 ordinalIndicator = "th";
         }
-        else if (score % 10 == 3)
+        else if (rank % 10 == 3)
         {
-            if (score % 100 < 10 || score % 100 > 20)
+            if (rank % 100 < 10 || rank % 100 > 20)
                 ordinalIndicator = "rd";
             else
                 ordinalIndicator = "th";
@@ -47,12 +47,12 @@ public class RankingUpdater : MonoBehaviour
             ordinalIndicator = "th";
         }
 
-        if (score >= 10000 && score < 1000000)
+        if (rank >= 10000 && rank < 1000000)
         {
             ordinalIndicator = "k+";
             result = result / 1000.0;
         }
-        else if (score >= 1000000)
+        else if (rank >= 1000000)
         {
             ordinalIndicator = "M+";
             result = result / 1000000.0;

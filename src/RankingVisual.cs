@@ -50,9 +50,9 @@ public class RankingVisual : MonoBehaviour
 
         holder.SetActive(Singleton<RankingCloudAdapter>.Instance.p_rankingInstance.p_IsAuthenticated && actualWorldItemInfo.isBought);
 
-        int score = PlayerPrefsAdapter.GetWorldDistanceRank(choosedWorldID);
-        if (score < 1) holder.SetActive(false);
-        rankingText.text = RankingUpdater.PlaceInRanking(score);
+        int rank = PlayerPrefsAdapter.GetWorldDistanceRank(choosedWorldID);
+        if (rank < 1) holder.SetActive(false);
+        rankingText.text = RankingUpdater.PlaceInRanking(rank);
 
         Refresh();
     }
