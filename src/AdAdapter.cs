@@ -55,14 +55,14 @@ public class AdAdapter : MonoBehaviour
 
 
         // ironSource
-        string banerId = Application.platform == RuntimePlatform.IPhonePlayer ? ironSource_Ios : ironSource_Android;
+        string ironSourceId = Application.platform == RuntimePlatform.IPhonePlayer ? ironSource_Ios : ironSource_Android;
         rewardAdsId = null;
 
         gameObject.AddComponent<SuperSonicObject>();
         gameObject.AddComponent<SuperSonicRewardAd>();
 
         m_adsInterface = (IAdEvents)GetComponent(typeof(IAdEvents));
-        m_adsInterface.InitSdk(banerId, null);
+        m_adsInterface.InitSdk(ironSourceId, null);
 
         m_rewardAds = (IRewardAd)GetComponent(typeof(IRewardAd));
 
